@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Each input layer decides whether the touches go on to the layers after it.
+/// </summary>
+public interface IInputLayer
+{
+    bool should_continue_processing(System.Collections.Generic.List<TouchResult> touches);
+}
+
+public interface ILootObjective
+{
+    bool is_final_loot(LootBase loot_base);
+    bool is_target(LootBase loot_base);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public abstract class LootUtilityBlocker : MonoBehaviour
+{
+	public abstract bool IsActive
+	{
+		get;
+	}
+}

@@ -1,0 +1,12 @@
+public enum PlayerResourceType
+{
+    /// <summary>
+    /// Invalid is the zero default.
+    /// </summary>
+    Invalid,
+    CurrencyLimited,
+    CurrencyPrimary,
+    CurrencyPremium,
+    XP,
+    PrizeWheelSpin
+}

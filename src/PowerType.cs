@@ -1,0 +1,12 @@
+public enum PowerType
+{
+    /// <summary>
+    /// Invalid is the zero default.
+    /// </summary>
+    Invalid,
+    AcquisitionRandom,
+    Tornado,
+    ExplosiveGrabs,
+    SpawnUncommonLoot,
+    LightningStorm
+}
