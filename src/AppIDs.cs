@@ -417,7 +417,7 @@ public class AppIDs : ScriptableObject
 		
 		public AppID find_id_by_name(string name)
 		{
-			return null;
+			return m_gdata_app_ids.Find(x => x.Name == name);
 		}
 		
 		// Defining this separately from the dictionary makes it easier

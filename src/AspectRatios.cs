@@ -23,10 +23,24 @@ public class AspectRatios : MonoBehaviour
 	ASPECT_4_BY_5_RATIO,ASPECT_9_BY_16_RATIO,ASPECT_10_BY_16_RATIO,
 	ASPECT_2_BY_3_RATIO,ASPECT_3_BY_5_RATIO};
 
+	// The aspect of each entry of RATIOS, in the same order
+	private static readonly MPTKAspectRatio[] RATIO_ASPECTS = new MPTKAspectRatio[]
+	{MPTKAspectRatio.a_3_x_4,
+	MPTKAspectRatio.a_4_x_5,MPTKAspectRatio.a_9_x_16,MPTKAspectRatio.a_10_x_16,
+	MPTKAspectRatio.a_2_x_3,MPTKAspectRatio.a_3_x_5};
+
 	private static MPTKAspectRatio FindNearestAspectRatio(float calculated_aspect_ratio)
 	{
 		MPTKAspectRatio aspectRatio = MPTKAspectRatio.AspectOthers;
-
+		float nearest_distance = float.MaxValue;
+		for (int i = 0; i < RATIOS.Length; ++i)
+		{
+			if (Mathf.Abs(calculated_aspect_ratio - RATIOS[i]) < nearest_distance)
+			{
+				nearest_distance = Mathf.Abs(calculated_aspect_ratio - RATIOS[i]);
+				aspectRatio = RATIO_ASPECTS[i];
+			}
+		}
 		return aspectRatio;
 	}
 	

@@ -1,7 +1,9 @@
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
-/// Placeholder banner API. Every call does nothing, so callers can run without an ad provider.
+/// Placeholder banner API. Every call does nothing (starting and destroying only log), so callers can
+/// run without an ad provider.
 /// </summary>
 public class DefaultBannerWrapper
 {
@@ -19,6 +21,7 @@ public class DefaultBannerWrapper
 
 	public static void destroy_banner()
 	{
+		Debug.Log("DefaultBannerWrapper: destroy_banner");
 	}
 
 	public static void enable_sdk_logging()
@@ -39,6 +42,7 @@ public class DefaultBannerWrapper
 
 	public static void init( string appId )
 	{
+		Debug.Log("DefaultBannerWrapper: init " + appId);
 	}
 
 	public static void init( string publisherId, string appId )

@@ -1,8 +1,9 @@
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
 /// Placeholder rewarded-ad API. Nothing is ever cached, so the has_cached methods always return
-/// false.
+/// false; starting is logged.
 /// </summary>
 public class DefaultIncentivizedWrapper
 {
@@ -47,6 +48,7 @@ public class DefaultIncentivizedWrapper
 
 	public static void init( string appId )
 	{
+		Debug.Log("DefaultIncentivizedWrapper: init " + appId);
 	}
 
 	public static void init( string secret, string token )

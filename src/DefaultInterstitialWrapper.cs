@@ -1,8 +1,9 @@
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
 /// Placeholder interstitial API. Requests only run a one-frame coroutine, and nothing is ever shown
-/// or cached.
+/// or cached; starting, stopping and requests by location are logged.
 /// </summary>
 public class DefaultInterstitialWrapper
 {
@@ -47,10 +48,12 @@ public class DefaultInterstitialWrapper
 
 	public static void init( string appId )
 	{
+		Debug.Log("DefaultInterstitialWrapper: init " + appId);
 	}
 
 	public static void init( string secret, string token )
 	{
+		Debug.Log("DefaultInterstitialWrapper: init " + secret + " " + token);
 	}
 
 	public static void request_interstitial( bool cache )
@@ -61,6 +64,7 @@ public class DefaultInterstitialWrapper
 
 	public static void request_interstitial( string location, bool cache )
 	{
+		Debug.Log("DefaultInterstitialWrapper: request_interstitial " + location + " " + cache);
 		CoroutineManager.Instance.start_coroutine( new object(), "fake_load_fail", fake_load_fail() );
 	}
 
@@ -78,6 +82,7 @@ public class DefaultInterstitialWrapper
 
 	public static void stop()
 	{
+		Debug.Log("DefaultInterstitialWrapper: stop");
 	}
 
 	public static void unpaused()

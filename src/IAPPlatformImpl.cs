@@ -136,6 +136,9 @@ public abstract class IAPPlatformImpl<T> : IIAPPlatform where T : TransactionInf
 
 	protected void validate_receipt(string receipt, string sku, TransactionInfo transaction_info, IAPReceiptValidator.Platforms platform)
 	{
+		IAPReceiptValidator validator = new IAPReceiptValidator { Receipt = receipt, SKU = sku, TransactionInfo = transaction_info, Platform = platform };
+		validator.CallFinished = validation_action_completed;
+		validator.invoke_api_action();
 	}
 
 	protected void validation_action_completed(object obj)

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class LootPrize : LootBase
 {
-	[SerializeField] private PrizeLineType m_prize_line_type = PrizeLineType.Main;
+	[SerializeField] private PrizeLineType m_prize_line_type = PrizeLineType.LineA;
 	[SerializeField] private LootPrizeRarity m_rarity = LootPrizeRarity.One;
 	[SerializeField] private PlayerResourceChangeData m_sell_value = null;
 	[SerializeField] private int[] m_bonus_level_threshold_counts = null;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class LootUtilityBlockerPlayerLevel : LootUtilityBlocker
 {
 	[SerializeField] private int m_player_level = 0;
-	[SerializeField] private CompareType m_compare_type = CompareType.EqualTo;
+	[SerializeField] private CompareType m_compare_type = CompareType.Equal;
 	
 	public override bool IsActive
 	{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Machine : MonoBehaviour, IScrollViewData, ISortable
 {
-	[SerializeField] private MachineType m_type = MachineType.None;
+	[SerializeField] private MachineType m_type = MachineType.Invalid;
 	[SerializeField] private ResourceID m_machine_resource_id = null;
 	[SerializeField] private string m_icon_name = null;
 	[SerializeField] private string m_display_name = null;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Threading;
@@ -87,9 +88,28 @@ public class NetworkStateManager : MonoBehaviour
         }
     }
     
+    /// <summary>
+    /// Opens a UDP socket to the current server of the NTP_SERVER setting (comma-separated
+    /// addresses, this machine when unset) and connects it; on_connect_complete goes on from there.
+    /// </summary>
     private static void connect_async(bool is_connect_test = false)
     {
         string addr = string.Empty;
+        NetworkObject network_object = new NetworkObject { Data = new byte[NTP_MESSAGE_SIZE], Flag = FLAG_NOT_RECEIVED, IsConnectTest = is_connect_test };
+        try
+        {
+            string[] servers = (Environment.GetEnvironmentVariable(NTP_SERVER_SETTING) ?? DEFAULT_NTP_SERVER).Split(',');
+            s_current_index = wrap(s_current_index, 0, servers.Length - 1);
+            addr = servers[s_current_index].Trim();
+            IPAddress address = IPAddress.Parse(addr);
+            network_object.Socket = new Socket(address.AddressFamily, SocketType.Dgram, ProtocolType.Udp);
+            network_object.Socket.BeginConnect(new IPEndPoint(address, UDP_PORT_NUMBER), new AsyncCallback(on_connect_complete), network_object);
+        }
+        catch (Exception e)
+        {
+            close_socket(network_object);
+            on_socket_exception(e);
+        }
     }
     
     private IEnumerator continuous_connection_test_coroutine()
@@ -390,6 +410,8 @@ public class NetworkStateManager : MonoBehaviour
     /// </summary>
     private const int TIMEOUT = 3000;
     private const int UDP_PORT_NUMBER = 123;
+    private const string NTP_SERVER_SETTING = "NTP_SERVER";
+    private const string DEFAULT_NTP_SERVER = "127.0.0.1";
     private const float POLL_RATE = 0.5f;
     private const float TEST_INTERVAL = 10; // test for a connection every x seconds
     private const int FLAG_NOT_RECEIVED = 0;
@@ -407,15 +429,6 @@ public class NetworkStateManager : MonoBehaviour
     private static NetworkStateManager s_instance = null;
     private static DateTime s_network_date = default(DateTime);
     private static byte[] s_ntp_data = null;
-    private static string[] s_ntp_servers = new string[]
-    {
-        // lots of ephemeral servers to get an even distribution hitting the NTP service
-        "216.239.32.15", "216.239.34.15", "216.239.36.15", "216.239.38.15", "165.193.126.229",
-        "216.171.112.36", "216.228.192.69", "206.246.122.250", "216.229.0.179", "129.6.15.30",
-        "128.138.140.44", "128.138.141.172", "198.60.73.8", "98.175.203.200", "64.113.32.5",
-        "66.219.116.140", "24.56.178.140", "64.250.229.100", "69.25.96.13", "17.254.0.26",
-        "17.254.0.27", "17.254.0.28", "17.254.0.31"
-    };
     private static bool s_previously_connected = false;
     private static int s_sucessful_index = -1;
     private static Timer s_timer = null;

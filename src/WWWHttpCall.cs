@@ -70,5 +70,16 @@ public class WWWHttpCall : INativeHttpCall
         m_www = null;
     }
 
-    protected IEnumerator run_connection() {yield return null;}
+    protected IEnumerator run_connection()
+    {
+        m_www = new WWW(m_request.Url, m_request.Data, m_request.Headers);
+        yield return m_www;
+
+        bool failed = !string.IsNullOrEmpty(m_www.error);
+        if (failed)
+            complete_with_error(m_response);
+        else
+            complete(m_response);
+        m_response.SendMessage(failed ? "native_failed" : "native_completed");
+    }
 }

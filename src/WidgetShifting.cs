@@ -158,9 +158,7 @@ public class WidgetShifting : MonoBehaviour
 		TweenPosition tween = up ? m_tween_vertical_up : m_tween_vertical_down;		
 		
 		tween.from = new Vector3(m_transform.localPosition.x, m_transform.localPosition.y);		
-		// Going down the target is +Index * cellHeight, which is the mirror of the slot layout
-		// used everywhere else.
-		tween.to = new Vector3(m_transform.localPosition.x, (float)m_index * (float)m_grid.cellHeight * (up ? -1f : 1f));
+		tween.to = new Vector3(m_transform.localPosition.x, (float)m_index * (float)m_grid.cellHeight * -1f);
 		tween.ResetToBeginning();
 		tween.PlayForward();
 	}

@@ -58,12 +58,14 @@ namespace CyleBex
 
 			// Unsubscribing stops a cleared timer from reacting to later network date updates.
 			NetworkTime.on_date_query_success_event -= on_network_date_update_listener;
+			UnityEventManager.Instance.on_unity_update_event -= on_unity_update_listener;
 		}
 
 		private void init()
 		{
 			// Subscribing before the network query means the reply fills in a still-unset target.
 			NetworkTime.on_date_query_success_event += on_network_date_update_listener;
+			UnityEventManager.Instance.on_unity_update_event += on_unity_update_listener;
 			if( NetworkTime.IsLoginDateSet == false )
 			{
 				NetworkTime.update_network_date();

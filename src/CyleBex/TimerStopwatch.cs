@@ -66,10 +66,12 @@ namespace CyleBex
 			// The whole timer is one JSON string under a single key, so deleting that key removes
 			// everything.
 			PlayerPrefs.DeleteKey( build_save_key() );
+			UnityEventManager.Instance.on_unity_update_event -= on_unity_update_listener;
 		}
 
 		private void init()
 		{
+			UnityEventManager.Instance.on_unity_update_event += on_unity_update_listener;
 		}
 
 		public static TimerStopwatch load( string timer_id )
@@ -95,7 +97,7 @@ namespace CyleBex
 
 			// The cast assumes the saved JSON root is an object. A missing field is rejected below
 			// by validate_data.
-			Hashtable table = ( Hashtable )SimpleJson.jsonDecode( serialized_data );
+			Hashtable table = ( Hashtable )JSONUtility.decode_json( serialized_data );
 			if( table == null )
 			{
 				return false;
@@ -204,7 +206,7 @@ namespace CyleBex
 			table[ TIMER_RECURRING_KEY ] = IsRecurring;
 			table[ TIMER_PAUSABLE_KEY ] = IsPausable;
 
-			string serialized_data = SimpleJson.jsonEncode( table );
+			string serialized_data = JSONUtility.encode_json( table );
 			PlayerPrefs.SetString( build_save_key(), serialized_data );
 		}
 

@@ -1,0 +1,8 @@
+namespace CyleBex
+{
+	public enum TimerType
+	{
+		Stopwatch,
+		Network
+	}
+}

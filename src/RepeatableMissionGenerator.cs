@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Makes missions from any of its objective generators that is active, off cooldown and of an
+/// objective type that no mission in progress has.
+/// </summary>
+public class RepeatableMissionGenerator : MissionGenerator
+{
+	[SerializeField] private int m_assistance_grab_threshold;
+	[SerializeField] private int m_assistance_spawn_max;
+
+	public override bool IsGeneratorActive
+	{
+		get { return ObjectiveGenerators.Exists(x => x.IsGeneratorActive && x.IsOffCooldown); }
+	}
+
+	public override void on_setup()
+	{
+		base.on_setup();
+		Mission.on_mission_complete_event += on_mission_complete_listener;
+	}
+
+	private void OnDestroy()
+	{
+		Mission.on_mission_complete_event -= on_mission_complete_listener;
+	}
+
+	private void on_mission_complete_listener(Mission mission, bool force_skipped)
+	{
+		foreach (ObjectiveGeneratorBase generator in ObjectiveGenerators)
+		{
+			if (mission.UniqueGeneratorID == UniqueGeneratorID && generator.UniqueID == mission.Objective.UniqueObjectiveGeneratorID)
+			{
+				generator.LastCompleteDate = NetworkTime.ProjectedDate;
+			}
+		}
+	}
+
+	public Mission generate_mission(List<Mission> current_missions)
+	{
+		List<ObjectiveGeneratorBase> candidates = ObjectiveGenerators.FindAll(x => x.IsGeneratorActive && x.IsOffCooldown &&
+			!current_missions.Exists(m => !m.IsComplete && m.Objective.is_conflicting(x.ObjectiveType)));
+		ObjectiveGeneratorBase objective_generator = GameHelper.get_random_entry(candidates);
+		ObjectiveBase objective = objective_generator == null ? null : objective_generator.generate();
+		if (objective == null)
+		{
+			return null;
+		}
+		MissionAssistanceData assistance = new MissionAssistanceData();
+		assistance.GrabThreshold = m_assistance_grab_threshold;
+		assistance.SpawnMax = m_assistance_spawn_max;
+		return new Mission(UniqueGeneratorID, objective, RewardGenerators.ConvertAll(x => x.generate()), assistance);
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public static class UIHelper
+{
+	public static void play_tweens(UITweener[] tweens, bool forward, bool reset_to_beginning)
+	{
+		foreach(UITweener tween in tweens)
+		{
+			if(reset_to_beginning)
+				tween.ResetToBeginning();
+
+			if(forward)
+				tween.PlayForward();
+			else
+				tween.PlayReverse();
+		}
+	}
+
+	/// <summary>
+	/// Puts each tween back at its beginning and stops it.
+	/// </summary>
+	public static void reset_tweens(UITweener[] tweens)
+	{
+		foreach(UITweener tween in tweens)
+		{
+			tween.ResetToBeginning();
+			tween.enabled = false;
+		}
+	}
+}

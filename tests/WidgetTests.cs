@@ -1,0 +1,218 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class WidgetTests
+{
+	const float CELL_WIDTH = 100f;
+	const float CELL_HEIGHT = 40f;
+	const float TWEEN_TIME = 0.5f;
+	const float FRAME = 0.005f;
+	static readonly string[] TWEEN_FIELDS = { "m_tween_horizontal_ctl", "m_tween_horizontal_ctr", "m_tween_horizontal_ltc",
+		"m_tween_horizontal_ltr", "m_tween_horizontal_rtc", "m_tween_horizontal_rtl", "m_tween_vertical_down", "m_tween_vertical_up" };
+
+	// A grid of rows as the UI prefab lays it out: each row holds its own (stopped) tweens.
+	static WidgetShifting[] build_rows(int count)
+	{
+		Harness.start();
+		UIGrid grid = new GameObject("grid").AddComponent<UIGrid>();
+		grid.cellWidth = CELL_WIDTH;
+		grid.cellHeight = CELL_HEIGHT;
+		WidgetShifting[] rows = new WidgetShifting[count];
+		for(int i = 0; i < count; ++i)
+		{
+			GameObject go = new GameObject("row" + i);
+			go.transform.parent = grid.transform;
+			rows[i] = go.AddComponent<WidgetShifting>();
+			Inspector.set(rows[i], "m_grid", grid);
+			Inspector.set(rows[i], "m_transform", go.transform);
+			foreach(string field in TWEEN_FIELDS)
+			{
+				TweenPosition tween = go.AddComponent<TweenPosition>();
+				tween.duration = TWEEN_TIME;
+				tween.enabled = false;
+				Inspector.set(rows[i], field, tween);
+			}
+			rows[i].Index = i;
+		}
+		return rows;
+	}
+
+	static void assert_at(WidgetShifting row, float x, float y)
+	{
+		Assert.Equal(x, row.transform.localPosition.x, 3);
+		Assert.Equal(y, row.transform.localPosition.y, 3);
+	}
+
+	[Fact]
+	public void setting_index_places_row_at_its_slot()
+	{
+		WidgetShifting row = build_rows(1)[0];
+		row.transform.localPosition = new Vector3(7f, 5f);
+		row.Index = 2;
+		assert_at(row, 7f, -2 * CELL_HEIGHT);
+		Assert.False(row.IsShifting);
+	}
+
+	[Fact]
+	public void horizontal_shift_takes_lowest_free_slot_and_tweens_between_columns()
+	{
+		WidgetShifting[] rows = build_rows(5);
+		// Shown rows hold slots 3, 1 and 0 (in that child order); row 2 is hidden; row 4 comes in.
+		rows[0].Index = 3;
+		rows[3].Index = 0;
+		rows[2].gameObject.SetActive(false);
+		WidgetShifting row = rows[4];
+		row.gameObject.SetActive(false);
+
+		float time = row.shift_horizontal(WidgetShifting.Position.Right, WidgetShifting.Position.Left, 0.25f);
+
+		Assert.Equal(TWEEN_TIME + 0.25f, time, 3);
+		Assert.True(row.gameObject.activeSelf);
+		Assert.Equal(2, row.Index);
+		assert_at(row, CELL_WIDTH, -2 * CELL_HEIGHT);
+		Harness.seconds(0.25f + TWEEN_TIME / 2f);
+		Assert.InRange(row.transform.localPosition.x, -CELL_WIDTH / 2f, CELL_WIDTH / 2f);
+		Harness.seconds(TWEEN_TIME);
+		assert_at(row, -CELL_WIDTH, -2 * CELL_HEIGHT);
+	}
+
+	[Fact]
+	public void vertical_shift_moves_the_chain_of_rows_below()
+	{
+		WidgetShifting[] rows = build_rows(4);
+		rows[1].gameObject.SetActive(false);
+
+		rows[2].shift_vertical(true);
+		Harness.seconds(TWEEN_TIME + 0.1f);
+
+		Assert.Equal(new[] { 0, 1, 1, 2 }, new[] { rows[0].Index, rows[1].Index, rows[2].Index, rows[3].Index });
+		assert_at(rows[0], 0f, 0f);
+		assert_at(rows[2], 0f, -1 * CELL_HEIGHT);
+		assert_at(rows[3], 0f, -2 * CELL_HEIGHT);
+
+		// Going down moves into the slot below, on the same layout (y = -Index * cellHeight).
+		rows[2].shift_vertical(false);
+		Harness.seconds(TWEEN_TIME + 0.1f);
+		Assert.Equal(2, rows[2].Index);
+		assert_at(rows[2], 0f, -2 * CELL_HEIGHT);
+	}
+
+	[Fact]
+	public void is_shifting_while_a_tween_plays_on_a_shown_row()
+	{
+		WidgetShifting row = build_rows(2)[1];
+		row.shift_horizontal(WidgetShifting.Position.Left, WidgetShifting.Position.Center);
+		Harness.frames(1);
+		Assert.True(row.IsShifting);
+		row.gameObject.SetActive(false);
+		Assert.False(row.IsShifting);
+		row.gameObject.SetActive(true);
+		Harness.seconds(TWEEN_TIME + 0.1f);
+		Assert.False(row.IsShifting);
+	}
+
+	class Star
+	{
+		public WidgetStarProgression widget;
+		public GameObject motion, glow, filled, empty;
+		public TweenPosition glow_tween;
+	}
+
+	static Star make_star(Transform bar, int level)
+	{
+		Star star = new Star();
+		GameObject go = new GameObject("star" + level);
+		go.transform.parent = bar;
+		AnimationClip clip = new AnimationClip();
+		clip.name = "star_motion";
+		clip.length = 0.5f;
+		Animation animation = go.AddComponent<Animation>();
+		animation.AddClip(clip, clip.name);
+		star.motion = sprite(go, "motion");
+		star.glow = sprite(go, "glow");
+		star.filled = sprite(go, "filled");
+		star.empty = sprite(go, "empty");
+		star.glow_tween = star.glow.AddComponent<TweenPosition>();
+		star.glow_tween.to = new Vector3(0f, 10f);
+		star.glow_tween.enabled = false;
+		star.widget = go.AddComponent<WidgetStarProgression>();
+		Inspector.set(star.widget, "m_clip_motion", clip);
+		Inspector.set(star.widget, "m_animation", animation);
+		Inspector.set(star.widget, "m_motion", star.motion.GetComponent<UISprite>());
+		Inspector.set(star.widget, "m_glow", star.glow.GetComponent<UISprite>());
+		Inspector.set(star.widget, "m_filled", star.filled.GetComponent<UISprite>());
+		Inspector.set(star.widget, "m_empty", star.empty.GetComponent<UISprite>());
+		star.widget.Level = level;
+		return star;
+	}
+
+	static GameObject sprite(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.AddComponent<UISprite>();
+		return go;
+	}
+
+	[Fact]
+	public void stars_fill_one_after_another_up_to_the_player_level()
+	{
+		Harness.start();
+		int xp = 0;
+		while(Player.Instance.get_level_from_xp(xp) < 3)
+			xp += 10;
+		PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, xp, PlayerResourceSource.Tutorial);
+		Assert.Equal(3, Player.Instance.Level);
+
+		Transform bar = new GameObject("stars").transform;
+		List<Star> stars = new List<Star>();
+		for(int level = 1; level <= 5; ++level)
+			stars.Add(make_star(bar, level));
+		List<KeyValuePair<int, float>> filled = new List<KeyValuePair<int, float>>();
+		System.Action<WidgetStarProgression> on_toggle = x => filled.Add(new KeyValuePair<int, float>(x.Level, Time.time));
+		WidgetStarProgression.on_toggle_complete_event += on_toggle;
+		try
+		{
+			WidgetStarProgression.reset_animation_index();
+			float start = Time.time;
+			stars.ForEach(x => x.widget.refresh());
+
+			Assert.False(stars[0].widget.gameObject.activeSelf);
+			EngineHost.step_seconds(1.1f, FRAME);
+			Assert.True(stars[1].motion.activeSelf);
+			Assert.False(stars[2].motion.activeSelf);
+			EngineHost.step_seconds(2.5f, FRAME);
+
+			// Level 2 fills after the one second lead-in and its motion clip, level 3 one star step later.
+			List<Machine> machines = MachineManager.Instance.Machines;
+			float ratio = 3f / machines[machines.Count - 1].UnlockLevel;
+			float step = Mathf.Lerp(0.2f, 0.02f, ratio * ratio);
+			Assert.Equal(new[] { 2, 3 }, filled.ConvertAll(x => x.Key).ToArray());
+			Assert.InRange(filled[0].Value - start, 1.5f, 1.5f + 3 * FRAME);
+			Assert.InRange(filled[1].Value - filled[0].Value, step - 3 * FRAME, step + 3 * FRAME);
+			foreach(Star star in stars.GetRange(1, 4))
+			{
+				bool reached = star.widget.Level <= 3;
+				Assert.Equal(reached, star.filled.activeSelf);
+				Assert.Equal(!reached, star.empty.activeSelf);
+				Assert.Equal(star.widget.Level == 3, star.glow.activeSelf);
+				Assert.False(star.motion.activeSelf);
+			}
+			// Only the glowing star played its tweens (to their end).
+			Assert.Equal(0f, stars[1].glow.transform.localPosition.y, 3);
+			Assert.Equal(10f, stars[2].glow.transform.localPosition.y, 3);
+
+			// A star already played fills at once when refreshed.
+			filled.Clear();
+			stars[1].widget.refresh();
+			Assert.True(stars[1].filled.activeSelf);
+			Assert.Equal(2, Assert.Single(filled).Key);
+		}
+		finally
+		{
+			WidgetStarProgression.on_toggle_complete_event -= on_toggle;
+		}
+	}
+}
