@@ -11,14 +11,9 @@ public static partial class Scene
 	{
 		List<IAPOffer.Content> contents = new List<IAPOffer.Content>();
 		for (int i = 0; i < type_amount.Length; i += 2)
-			contents.Add((IAPOffer.Content)Inspector.set(Inspector.set(new IAPOffer.Content(), "m_type", type_amount[i]), "m_amount", type_amount[i + 1]));
-		IAPOffer offer = new IAPOffer();
-		Inspector.set(offer, "m_offer_id", offer_id);
-		Inspector.set(offer, "m_name", name);
-		Inspector.set(offer, "m_usd_price", usd_price);
-		Inspector.set(offer, "m_offer_enabled", enabled);
-		Inspector.set(offer, "m_entitlement", entitlement);
-		return (IAPOffer)Inspector.set(offer, "m_contents", contents);
+			contents.Add(set(new IAPOffer.Content(), "m_type", type_amount[i], "m_amount", type_amount[i + 1]));
+		return set(new IAPOffer(), "m_offer_id", offer_id, "m_name", name, "m_usd_price", usd_price,
+			"m_offer_enabled", enabled, "m_entitlement", entitlement, "m_contents", contents);
 	}
 
 	// The store's offers, and the store's inventory (prices in the player's currency) for them.
@@ -41,7 +36,7 @@ public static partial class Scene
 		GoogleIAB.set_product("coins_pack", "1,79 €", 1790000, "EUR");
 		GoogleIAB.set_product("starter_pack", "2,69 €", 2690000, "EUR");
 
-		Inspector.set(new GameObject("IAPManager").AddComponent<IAPManager>(), "m_offers", offers);
+		make<IAPManager>("IAPManager", null, "m_offers", offers);
 	}
 
 	static partial void add_iap_commands(Dictionary<string, Action<string[]>> commands)

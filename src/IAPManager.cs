@@ -70,12 +70,14 @@ public class IAPManager : MonoBehaviourSingleton<IAPManager>
 	}
 
 	/// <summary>
-	/// Starts a purchase of the offer; the returned transaction tells how it ends.
+	/// Starts a purchase of the offer; a refusal or failure comes through the platform's
+	/// on_purchase_failed_event.
 	/// </summary>
 	public ITransactionInfo purchase(IAPOffer offer)
 	{
 		ITransactionInfo info = Platform.make_purchase(offer, null);
-		if (info.Status == TransactionResult.Ongoing)
+		// A refused purchase (e.g. while another is active) is not the platform's ongoing one.
+		if (Platform.OngoingTransaction == info)
 			m_transaction = info;
 		return info;
 	}

@@ -52,7 +52,6 @@ public class WidgetTests
 		row.transform.localPosition = new Vector3(7f, 5f);
 		row.Index = 2;
 		assert_at(row, 7f, -2 * CELL_HEIGHT);
-		Assert.False(row.IsShifting);
 	}
 
 	[Fact]

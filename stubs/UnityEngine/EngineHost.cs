@@ -70,6 +70,9 @@ namespace UnityEngine
 		public static void pause() => broadcast("OnApplicationPause", true);
 		public static void resume() => broadcast("OnApplicationPause", false);
 
+		// The device is away (as between pause and resume): real time passes, game time and frames do not.
+		public static void sleep(float seconds) { Time.s_slept += seconds; }
+
 		public static void quit()
 		{
 			broadcast("OnApplicationQuit", null);
@@ -154,6 +157,7 @@ namespace UnityEngine
 			Time.s_frame_count = 0;
 			Time.s_fixed_delta_time = 0.02f;
 			Time.s_real.Restart();
+			Time.s_slept = 0;
 			s_fixed_time_left = 0;
 			PlayerPrefs.drop();
 			Social.Active = null;

@@ -122,7 +122,7 @@ namespace UnityEngine
 					ay = Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
 					az = 0;
 				}
-				float deg(double r) { double d = r * 180.0 / Math.PI % 360.0; return (float)(d < 0 ? d + 360.0 : d); }
+				float deg(double r) { double d = r * 180.0 / Math.PI % 360.0; return (float)(d < 0 ? d + 360.0 : d + 0.0); }
 				return new Vector3(deg(ax), deg(ay), deg(az));
 			}
 		}
@@ -213,7 +213,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) => Math.Abs(f);
@@ -233,7 +232,6 @@ namespace UnityEngine
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 	}
 
 	public static class Random

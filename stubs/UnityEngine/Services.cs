@@ -13,11 +13,13 @@ namespace UnityEngine
 		internal static float s_fixed_delta_time = 0.02f;
 		internal static int s_frame_count;
 		internal static Stopwatch s_real = Stopwatch.StartNew();
+		// Time the device spent away (EngineHost.sleep).
+		internal static double s_slept;
 
 		public static float time => (float)s_time;
 		public static float deltaTime => s_delta_time;
 		public static float fixedDeltaTime { get => s_fixed_delta_time; set => s_fixed_delta_time = value; }
-		public static float realtimeSinceStartup => (float)s_real.Elapsed.TotalSeconds;
+		public static float realtimeSinceStartup => (float)(s_real.Elapsed.TotalSeconds + s_slept);
 		public static int frameCount => s_frame_count;
 	}
 

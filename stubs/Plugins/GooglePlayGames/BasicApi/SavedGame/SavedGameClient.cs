@@ -3,7 +3,7 @@
 // under persistentDataPath) as <name>.bin (the data) and <name>.meta (commit count, played ticks,
 // description). Open creates a missing game and holds it open; read needs it open; a commit writes
 // and closes it. A commit over a copy another commit changed since the open keeps the copy with the
-// longest played time. Answers come one frame after the call.
+// longest played time. The service does the work when asked; answers come on the next frame.
 using System;
 using System.Globalization;
 using System.IO;
@@ -138,98 +138,79 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		}
 
 		/// <summary>
-		/// Runs the request on the next frame for the signed-in account; without a sign-in that
-		/// granted saved games the request is refused.
+		/// The account whose saved games a request may use: signed in with saved games granted.
 		/// </summary>
-		private void on_next_frame(Action<string> request, Action refused)
+		private string account()
 		{
-			PlayGamesHelperObject.run_next_frame(() =>
-			{
-				string account = m_platform.SignedInAccount;
-				if (account == null || !m_platform.SavedGamesEnabled)
-				{
-					refused();
-				}
-				else
-				{
-					request(account);
-				}
-			});
+			return m_platform.SavedGamesEnabled ? m_platform.SignedInAccount : null;
+		}
+
+		/// <summary>
+		/// The service does the work when asked; its answer reaches the game on the next frame.
+		/// </summary>
+		private static void answer(string request, string status, Action callback)
+		{
+			PlayGamesPlatform.log(request + ": " + status);
+			PlayGamesHelperObject.run_next_frame(callback);
 		}
 
 		private static bool is_open_for(ISavedGameMetadata metadata, string account)
 		{
 			SavedGameMetadata held = metadata as SavedGameMetadata;
-			return held != null && held.IsOpen && held.Account == account;
+			return account != null && held != null && held.IsOpen && held.Account == account;
 		}
 
 		public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
-			on_next_frame(account =>
+			string user = account();
+			SavedGameRequestStatus status = user == null ? SavedGameRequestStatus.AuthenticationError :
+				filename == null || !VALID_FILENAME.IsMatch(filename) ? SavedGameRequestStatus.BadInputError : SavedGameRequestStatus.Success;
+			SavedGameMetadata metadata = null;
+			if (status == SavedGameRequestStatus.Success)
 			{
-				if (filename == null || !VALID_FILENAME.IsMatch(filename))
-				{
-					callback(SavedGameRequestStatus.BadInputError, null);
-					return;
-				}
-				SavedGameMetadata metadata = read_metadata(account, filename);
-				if (!File.Exists(Path.Combine(folder(account), filename + ".meta")))
+				metadata = read_metadata(user, filename);
+				if (!File.Exists(Path.Combine(folder(user), filename + ".meta")))
 				{
 					write(metadata, null);
 				}
 				metadata.IsOpen = true;
-				PlayGamesPlatform.log("opened " + account + "/" + filename);
-				callback(SavedGameRequestStatus.Success, metadata);
-			},
-			() => callback(SavedGameRequestStatus.AuthenticationError, null));
+			}
+			answer("open " + filename, status.ToString(), () => callback(status, metadata));
 		}
 
 		public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
 		{
-			on_next_frame(account =>
-			{
-				if (!is_open_for(metadata, account))
-				{
-					completedCallback(SavedGameRequestStatus.BadInputError, null);
-					return;
-				}
-				byte[] data = File.ReadAllBytes(Path.Combine(folder(account), metadata.Filename + ".bin"));
-				PlayGamesPlatform.log("read " + data.Length + " bytes of " + account + "/" + metadata.Filename);
-				completedCallback(SavedGameRequestStatus.Success, data);
-			},
-			() => completedCallback(SavedGameRequestStatus.AuthenticationError, null));
+			string user = account();
+			byte[] data = is_open_for(metadata, user) ? File.ReadAllBytes(Path.Combine(folder(user), metadata.Filename + ".bin")) : null;
+			SavedGameRequestStatus status = user == null ? SavedGameRequestStatus.AuthenticationError :
+				data == null ? SavedGameRequestStatus.BadInputError : SavedGameRequestStatus.Success;
+			answer("read " + (data == null ? 0 : data.Length) + " bytes", status.ToString(), () => completedCallback(status, data));
 		}
 
 		public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
-			on_next_frame(account =>
+			string user = account();
+			if (!is_open_for(metadata, user))
 			{
-				if (!is_open_for(metadata, account))
-				{
-					callback(SavedGameRequestStatus.BadInputError, null);
-					return;
-				}
-				SavedGameMetadata opened = (SavedGameMetadata)metadata;
-				SavedGameMetadata stored = read_metadata(account, opened.Filename);
-				TimeSpan played = updateForMetadata.UpdatedPlayedTime ?? opened.TotalTimePlayed;
-				opened.IsOpen = false;
-				// Another commit since this open is a conflict: the copy played longest is kept.
-				if (stored.Commits != opened.Commits && stored.TotalTimePlayed > played)
-				{
-					PlayGamesPlatform.log("conflict on " + account + "/" + opened.Filename + ": kept the copy played longer");
-					callback(SavedGameRequestStatus.Success, stored);
-					return;
-				}
-				SavedGameMetadata committed = new SavedGameMetadata
-				{
-					Filename = opened.Filename, Account = account, Commits = stored.Commits + 1, TotalTimePlayed = played,
-					Description = updateForMetadata.UpdatedDescription ?? stored.Description
-				};
+				SavedGameRequestStatus refused = user == null ? SavedGameRequestStatus.AuthenticationError : SavedGameRequestStatus.BadInputError;
+				answer("commit", refused.ToString(), () => callback(refused, null));
+				return;
+			}
+			SavedGameMetadata opened = (SavedGameMetadata)metadata;
+			SavedGameMetadata committed = read_metadata(user, opened.Filename);
+			TimeSpan played = updateForMetadata.UpdatedPlayedTime ?? opened.TotalTimePlayed;
+			opened.IsOpen = false;
+			// Another commit since this open is a conflict: the copy played longest is kept.
+			bool keep_stored = committed.Commits != opened.Commits && committed.TotalTimePlayed > played;
+			if (!keep_stored)
+			{
+				committed.Commits++;
+				committed.TotalTimePlayed = played;
+				committed.Description = updateForMetadata.UpdatedDescription ?? committed.Description;
 				write(committed, updatedBinaryData);
-				PlayGamesPlatform.log("committed " + (updatedBinaryData == null ? 0 : updatedBinaryData.Length) + " bytes to " + account + "/" + opened.Filename);
-				callback(SavedGameRequestStatus.Success, committed);
-			},
-			() => callback(SavedGameRequestStatus.AuthenticationError, null));
+			}
+			answer("commit " + (keep_stored ? "kept the copy played longer" : (updatedBinaryData == null ? 0 : updatedBinaryData.Length) + " bytes"),
+				"Success", () => callback(SavedGameRequestStatus.Success, committed));
 		}
 
 		/// <summary>
@@ -238,21 +219,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		/// </summary>
 		public void ShowSelectSavedGameUI(string title, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
 		{
-			on_next_frame(account =>
-			{
-				string[] shown = (Directory.Exists(folder(account)) ? Directory.GetFiles(folder(account), "*.meta") : new string[0])
-					.OrderByDescending(File.GetLastWriteTimeUtc).Take((int)maxDisplayedSavedGames).Select(Path.GetFileNameWithoutExtension).ToArray();
-				Debug.Log(title + ": " + string.Join(", ", shown));
-				if (shown.Length == 0)
-				{
-					callback(SelectUIStatus.UserClosedUI, null);
-				}
-				else
-				{
-					callback(SelectUIStatus.SavedGameSelected, read_metadata(account, shown[0]));
-				}
-			},
-			() => callback(SelectUIStatus.AuthenticationError, null));
+			string user = account();
+			string[] shown = (user != null && Directory.Exists(folder(user)) ? Directory.GetFiles(folder(user), "*.meta") : new string[0])
+				.OrderByDescending(File.GetLastWriteTimeUtc).Take((int)maxDisplayedSavedGames).Select(Path.GetFileNameWithoutExtension).ToArray();
+			SelectUIStatus status = user == null ? SelectUIStatus.AuthenticationError : shown.Length == 0 ? SelectUIStatus.UserClosedUI : SelectUIStatus.SavedGameSelected;
+			ISavedGameMetadata selected = shown.Length == 0 ? null : read_metadata(user, shown[0]);
+			answer(title + " [" + string.Join(", ", shown) + "]", status.ToString(), () => callback(status, selected));
 		}
 	}
 }
