@@ -53,9 +53,11 @@ public static partial class Scene
 		}
 	}
 
+	// The manager is in the scene, so it tests the connection before Main starts the network time.
 	static partial void build_network()
 	{
 		start_ntp_server();
+		new GameObject("NetworkStateManager").AddComponent<NetworkStateManager>();
 	}
 
 	static partial void add_network_commands(Dictionary<string, Action<string[]>> commands)

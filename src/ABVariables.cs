@@ -364,11 +364,11 @@ public class ABVariableString : ABVariable<string>
 /// </summary>
 public static class ABVariables
 {
-	public static readonly ABVariableInt MACHINE_ARCADE_COST = new ABVariableInt("machine_arcade_cost", 1, 0);
-	public static readonly ABVariableInt MACHINE_BOARDWALK_COST = new ABVariableInt("machine_boardwalk_cost", 2, 0);
-	public static readonly ABVariableInt MACHINE_DEEP_SEA_COST = new ABVariableInt("machine_deep_sea_cost", 3, 0);
-	public static readonly ABVariableInt MACHINE_LOST_RUINS_COST = new ABVariableInt("machine_lost_ruins_cost", 4, 0);
-	public static readonly ABVariableInt MACHINE_FANTASY_LAND_COST = new ABVariableInt("machine_fantasy_land_cost", 5, 0);
-	public static readonly ABVariableInt MACHINE_STARRY_NILE_COST = new ABVariableInt("machine_starry_nile_cost", 6, 0);
+	public static readonly ABVariableInt MACHINE_ARCADE_COST = new ABVariableInt("machine_arcade_cost", 1);
+	public static readonly ABVariableInt MACHINE_BOARDWALK_COST = new ABVariableInt("machine_boardwalk_cost", 2);
+	public static readonly ABVariableInt MACHINE_DEEP_SEA_COST = new ABVariableInt("machine_deep_sea_cost", 3);
+	public static readonly ABVariableInt MACHINE_LOST_RUINS_COST = new ABVariableInt("machine_lost_ruins_cost", 4);
+	public static readonly ABVariableInt MACHINE_FANTASY_LAND_COST = new ABVariableInt("machine_fantasy_land_cost", 5);
+	public static readonly ABVariableInt MACHINE_STARRY_NILE_COST = new ABVariableInt("machine_starry_nile_cost", 6);
 	public static readonly ABVariableString LEANPLUM_DISABLED_EVENTS = new ABVariableString("leanplum_disabled_events", string.Empty);
 }

@@ -51,8 +51,16 @@ public class AdWrapperManager : MonoBehaviourSingleton<AdWrapperManager>
 		{
 			IInterstitial interstitial = adapter as IInterstitial;
 			IIncentivized incentivized = adapter as IIncentivized;
-			if (interstitial != null) { if (paused) interstitial.on_pause(); else interstitial.on_unpause(); }
-			if (incentivized != null) { if (paused) incentivized.on_pause(); else incentivized.on_unpause(); }
+			if (paused)
+			{
+				interstitial?.on_pause();
+				incentivized?.on_pause();
+			}
+			else
+			{
+				interstitial?.on_unpause();
+				incentivized?.on_unpause();
+			}
 		}
 	}
 

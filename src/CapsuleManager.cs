@@ -9,7 +9,7 @@ using UnityEngine;
 public class CapsuleManager : MonoBehaviourSingleton<CapsuleManager>
 {
 	[Serializable]
-	private class CapsuleUnlock
+	public class CapsuleUnlock
 	{
 		public CapsuleType m_capsule_type;
 		public int m_unlock_level;

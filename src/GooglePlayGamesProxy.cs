@@ -331,8 +331,6 @@ public class GooglePlayGamesProxy
 		           to_string(serialized_data));
 		
 		IsTransactionPending    = false;
-		// Automatic sign-in stays on only while cloud reads succeed.
-		AutomaticAuthentication = was_successful;
 		// Uploads are only enabled after a successful cloud read, and never in the editor, so
 		// local saves can't overwrite cloud data that hasn't been compared yet.
 		IsUpdatingPermitted     = was_successful && !Application.isEditor;
@@ -417,6 +415,10 @@ public class GooglePlayGamesProxy
 
 			IsLoadingFile = false;
 		}
+
+		// Automatic sign-in stays on only while cloud reads succeed (set after the loads above,
+		// which replace the state that holds it).
+		AutomaticAuthentication = was_successful;
 	}
 
 	private void on_saved_game_opened(SavedGameRequestStatus status, ISavedGameMetadata meta_data)

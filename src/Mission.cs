@@ -66,9 +66,9 @@ public class Mission
 
 	private void setup()
 	{
-		Assistance.on_setup(Objective);
 		if (!IsComplete)
 		{
+			Assistance.on_setup(Objective);
 			ObjectiveBase.on_objective_progress_change_event += on_objective_progress_change_listener;
 		}
 	}
@@ -91,6 +91,10 @@ public class Mission
 	/// </summary>
 	public bool skip()
 	{
+		if (IsComplete)
+		{
+			return false;
+		}
 		Objective.skip();
 		return IsComplete;
 	}

@@ -67,19 +67,21 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
     {
         LinearMissionGenerators.ForEach(delegate (LinearMissionGenerator x)
         {
-
+            x.debug_reset_completion_data();
         });
     }
 
     public void debug_reset_repeatable_missions()
     {
+        PriorityRepeatableMissionGenerator.debug_reset_cooldowns();
+        this.RepeatableMissionGenerator.debug_reset_cooldowns();
     }
 
     public void debug_skip_linear_missions()
     {
         LinearMissionGenerators.ForEach(delegate (LinearMissionGenerator x)
         {
-
+            x.debug_skip();
         });
     }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Makes missions from any of its objective generators that is active, off cooldown and of an
-/// objective type that no mission in progress has.
+/// objective type that no mission in a slot has.
 /// </summary>
 public class RepeatableMissionGenerator : MissionGenerator
 {
@@ -40,7 +40,7 @@ public class RepeatableMissionGenerator : MissionGenerator
 	public Mission generate_mission(List<Mission> current_missions)
 	{
 		List<ObjectiveGeneratorBase> candidates = ObjectiveGenerators.FindAll(x => x.IsGeneratorActive && x.IsOffCooldown &&
-			!current_missions.Exists(m => !m.IsComplete && m.Objective.is_conflicting(x.ObjectiveType)));
+			!current_missions.Exists(m => m.Objective.is_conflicting(x.ObjectiveType)));
 		ObjectiveGeneratorBase objective_generator = GameHelper.get_random_entry(candidates);
 		ObjectiveBase objective = objective_generator == null ? null : objective_generator.generate();
 		if (objective == null)

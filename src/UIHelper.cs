@@ -4,15 +4,16 @@ public static class UIHelper
 {
 	public static void play_tweens(UITweener[] tweens, bool forward, bool reset_to_beginning)
 	{
+		// Direction first, so the beginning it resets to is that of the new direction.
 		foreach(UITweener tween in tweens)
 		{
-			if(reset_to_beginning)
-				tween.ResetToBeginning();
-
 			if(forward)
 				tween.PlayForward();
 			else
 				tween.PlayReverse();
+
+			if(reset_to_beginning)
+				tween.ResetToBeginning();
 		}
 	}
 

@@ -45,9 +45,16 @@ public class IAPTests : IClassFixture<ReceiptServerFixture>
 
 	private static IAPManager IAP { get { return MonoBehaviourSingleton<IAPManager>.Instance; } }
 
-	private static int amount(PlayerResourceType type)
+	// Records what purchases pay, as "type amount", for the running session.
+	private static List<string> record_iap_payments()
 	{
-		return MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(type);
+		List<string> paid = new List<string>();
+		PlayerResourceManager.on_amount_changed_event += (type, change, source) =>
+		{
+			if (source == PlayerResourceSource.IAP)
+				paid.Add(type + " " + change);
+		};
+		return paid;
 	}
 
 	// Steps frames until done; answers over HTTP come in real time, so this also waits a little.
@@ -76,13 +83,13 @@ public class IAPTests : IClassFixture<ReceiptServerFixture>
 		Assert.Equal("0,89 €", gems.Price);
 		Assert.Equal(0.89, gems.PriceInLocalCurrency, 6);
 		Assert.Equal("EUR", gems.CurrencyCode);
-		int premium = amount(PlayerResourceType.CurrencyPremium);
+		List<string> paid_contents = record_iap_payments();
 
 		ITransactionInfo unpaid = IAP.purchase(gems);
 		frames_until(() => unpaid.Status != TransactionResult.Ongoing);
 		Assert.Equal(TransactionResult.Failed, unpaid.Status);
 		Assert.Contains("not paid", unpaid.Error);
-		Assert.Equal(premium, amount(PlayerResourceType.CurrencyPremium));
+		Assert.Empty(paid_contents);
 		Assert.False(IAP.MadePurchaseEver);
 
 		StringWriter log = new StringWriter();
@@ -95,7 +102,7 @@ public class IAPTests : IClassFixture<ReceiptServerFixture>
 			frames_until(() => paid.Status != TransactionResult.Ongoing && log.ToString().Contains("PurchaseCompleted"));
 			Harness.frames(3);
 			Assert.Equal(TransactionResult.Successful, paid.Status);
-			Assert.Equal(premium + 100, amount(PlayerResourceType.CurrencyPremium));
+			Assert.Equal(new[] { "CurrencyPremium 100" }, paid_contents);
 			Assert.True(IAP.MadePurchaseEver);
 			// The server refused the receipt: not valid, so the Cheater attribute path is taken.
 			Assert.Contains("\"Valid\":\"False\"", log.ToString());
@@ -110,37 +117,61 @@ public class IAPTests : IClassFixture<ReceiptServerFixture>
 	}
 
 	[Fact]
+	public void purchase_with_the_receipt_server_unreachable_is_paid_and_reported_as_server_error()
+	{
+		System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		closed.Start();
+		int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+		closed.Stop();
+		string server_url = Environment.GetEnvironmentVariable(GCServerCall.SERVER_URL_SETTING);
+		Environment.SetEnvironmentVariable(GCServerCall.SERVER_URL_SETTING, "http://127.0.0.1:" + port);
+		try
+		{
+			start_ready();
+			StringWriter log = new StringWriter();
+			EngineHost.log = log;
+			List<string> paid_contents = record_iap_payments();
+			GoogleIAB.set_purchases_paid(true);
+			ITransactionInfo paid = IAP.purchase(IAP.get_offer_by_name("GemsSmall"));
+			frames_until(() => paid.Status != TransactionResult.Ongoing && log.ToString().Contains("PurchaseCompleted"));
+			Assert.Equal(new[] { "CurrencyPremium 100" }, paid_contents);
+			Assert.Contains("\"Valid\":\"True\"", log.ToString());
+			Assert.Contains("\"ReturnCode\":\"ServerError\"", log.ToString());
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable(GCServerCall.SERVER_URL_SETTING, server_url);
+		}
+	}
+
+	[Fact]
 	public void unconsumed_purchase_found_at_init_is_paid_before_ready_and_entitlement_is_restored()
 	{
 		start_ready();
-		int premium = amount(PlayerResourceType.CurrencyPremium);
-		int coins = amount(PlayerResourceType.CurrencyPrimary);
+		List<string> paid_contents = record_iap_payments();
 		GoogleIAB.set_purchases_paid(true);
 		ITransactionInfo starter = IAP.purchase(IAP.get_offer_by_name("StarterPack"));
 		frames_until(() => starter.Status != TransactionResult.Ongoing);
 		Assert.Equal(TransactionResult.Successful, starter.Status);
-		IAP.Platform.on_purchase_failed_event += r => System.Console.Error.WriteLine("FAIL " + r);
 		IAP.purchase(IAP.get_offer_by_name("GemsSmall"));
-		System.Console.Error.WriteLine("ONGOING " + IAP.Platform.OngoingTransaction);
-		Harness.frames(1);	// the store answered paid; the consume is still on its way
 
-		System.Console.Error.WriteLine("OWNED: " + File.ReadAllText(Path.Combine(Harness.DataPath, "GoogleIAB.owned")));
-		// The app is killed before it saves: at the next start the store still holds both purchases.
+		// The app is killed before the store's answer comes and before it saves: at the next start
+		// the store holds both purchases.
+		paid_contents.Clear();
 		EngineHost.reset();
 		Scene.build();
 		Harness.frames(1);
 		frames_until(() => IAP.Platform.Initialized);
 		Assert.False(IAP.Platform.ReadyForPurchases);
 		frames_until(() => IAP.Platform.ReadyForPurchases);
-		Assert.Equal(premium + 100 + 200, amount(PlayerResourceType.CurrencyPremium));
-		Assert.Equal(coins + 2000, amount(PlayerResourceType.CurrencyPrimary));
+		Assert.Equal(new[] { "CurrencyPremium 200", "CurrencyPrimary 2000", "CurrencyPremium 100" }, paid_contents);
 		Assert.True(IAP.MadePurchaseEver);
 
 		// Once saved, the held entitlement and the consumed purchase are not paid again.
 		Harness.restart();
+		paid_contents = record_iap_payments();
 		frames_until(() => IAP.Platform.ReadyForPurchases);
-		Assert.Equal(premium + 100 + 200, amount(PlayerResourceType.CurrencyPremium));
-		Assert.Equal(coins + 2000, amount(PlayerResourceType.CurrencyPrimary));
+		Assert.Empty(paid_contents);
 		Assert.True(IAP.MadePurchaseEver);
 	}
 

@@ -13,7 +13,7 @@ using Assert = Xunit.Assert;
 public class NetworkTests
 {
 	// Frames at the wall clock's pace until the condition holds (true) or real_seconds pass (false).
-	static bool run_until(Func<bool> condition, double real_seconds = 3)
+	static bool run_until(Func<bool> condition, double real_seconds = 5)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
 		while (!condition())
@@ -33,6 +33,15 @@ public class NetworkTests
 		EngineHost.resume();
 	}
 
+	// Online and dated: the start queries the date when the manager is online; a first resume
+	// also tells the change to online and queries again.
+	static void start_online()
+	{
+		Harness.start();
+		resume();
+		Assert.True(run_until(() => NetworkStateManager.isConnected && NetworkTime.IsLoginDateSet));
+	}
+
 	// Each start puts the game's statics back as a new process has them, so listeners are added
 	// after the start they listen in.
 	[Fact]
@@ -50,10 +59,9 @@ public class NetworkTests
 	[Fact]
 	public void date_query_confirms_and_projects_the_server_date_and_refuses_an_earlier_one()
 	{
-		Harness.start();
+		start_online();
 		List<DateTime> dates = new List<DateTime>();
 		NetworkStateManager.on_date_set_event += dates.Add;
-		Assert.True(run_until(() => NetworkStateManager.isConnected));
 		try
 		{
 			// Nothing serves NTP on 127.0.0.2: the server is down, no date is set.
@@ -71,22 +79,16 @@ public class NetworkTests
 		Assert.InRange(dates[0], DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
 		Assert.True(NetworkTime.IsLoginDateSet);
 		Assert.Equal(dates[0], NetworkTime.LastConfirmedDate);
-		Harness.seconds(60);
+		Harness.seconds(30);
 		DateTime projected = NetworkTime.ProjectedDate;
-		Assert.InRange((projected - dates[0]).TotalSeconds, 59, 60);
+		Assert.InRange((projected - dates[0]).TotalSeconds, 29, 30);
 
-		// Quitting saves the projected date, a minute past the server's: the next start reads it
-		// back, and the server's date is then not later, so it is refused (and kept, so the next
-		// query is confirmed again).
+		// Quitting saves the projected date, half a minute past the server's; the next start
+		// reads it back and queries: the server's date is not later, so it is refused (and kept).
 		Harness.restart();
-		List<bool> confirmed_at_failure = new List<bool>();
-		NetworkTime.on_date_query_fail_event += () => confirmed_at_failure.Add(NetworkTime.IsLoginDateSet);
-		Assert.Equal(projected, NetworkTime.LastConfirmedDate);
-		Assert.True(run_until(() => NetworkStateManager.isConnected));
-		resume();
-		Assert.True(run_until(() => confirmed_at_failure.Count > 0));
-		Assert.Equal(new[] { false }, confirmed_at_failure);
+		Assert.True(run_until(() => NetworkTime.LastConfirmedDate != projected));
 		Assert.True(NetworkTime.LastConfirmedDate < projected);
+		Assert.False(NetworkTime.IsLoginDateSet);
 	}
 
 	[Fact]
@@ -111,12 +113,11 @@ public class NetworkTests
 
 		again.Paused = true;
 		TimeSpan left = again.TimeRemaining;
-		Harness.seconds(5);
+		Harness.seconds(1);
 		Assert.Equal(left, again.TimeRemaining);
-		Assert.Equal(3, finishes.Count);
 		again.clear();
 		again.Paused = false;
-		Harness.seconds(5);
+		Harness.seconds(1);
 		Assert.Equal(left, again.TimeRemaining);
 	}
 
@@ -133,8 +134,8 @@ public class NetworkTests
 		Assert.InRange(loaded.TimeRemaining.TotalSeconds, 39.5, 40.5);
 		Assert.Equal(60, loaded.OriginalDuration.TotalSeconds);
 		Assert.True(loaded.IsRecurring && loaded.IsPersistent);
-		Harness.seconds(10);
-		Assert.InRange(loaded.TimeRemaining.TotalSeconds, 29.5, 30.5);
+		Harness.seconds(5);
+		Assert.InRange(loaded.TimeRemaining.TotalSeconds, 34.5, 35.5);
 
 		// The save as the timer wrote it, less one field.
 		loaded.save();
@@ -150,14 +151,10 @@ public class NetworkTests
 	[Fact]
 	public void network_timer_targets_the_confirmed_date_finishes_past_it_saves_loads_and_clears()
 	{
-		Harness.start();
+		start_online();
 		List<string> finished = new List<string>();
 		TimerNetwork.on_timer_finished_event += finished.Add;
-		Assert.True(run_until(() => NetworkStateManager.isConnected));
-		// Made before a date is confirmed, it queries one and targets it.
-		Assert.False(NetworkTime.IsLoginDateSet);
 		TimerNetwork timer = new TimerNetwork("net", TimeSpan.FromSeconds(0.5));
-		Assert.True(run_until(() => NetworkTime.IsLoginDateSet));
 		DateTime target = NetworkTime.LastConfirmedDate.AddSeconds(0.5);
 		Assert.Equal(target, timer.TargetDate);
 

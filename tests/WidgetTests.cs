@@ -174,20 +174,21 @@ public class WidgetTests
 		WidgetStarProgression.on_toggle_complete_event += on_toggle;
 		try
 		{
+			// Stars after the first follow one step apart; the step shrinks as the player nears the last machine.
+			List<Machine> machines = MachineManager.Instance.Machines;
+			float ratio = 3f / machines[machines.Count - 1].UnlockLevel;
+			float step = Mathf.Lerp(0.2f, 0.02f, ratio * ratio);
 			WidgetStarProgression.reset_animation_index();
 			float start = Time.time;
 			stars.ForEach(x => x.widget.refresh());
 
 			Assert.False(stars[0].widget.gameObject.activeSelf);
-			EngineHost.step_seconds(1.1f, FRAME);
+			EngineHost.step_seconds(1f + step / 2f, FRAME);
 			Assert.True(stars[1].motion.activeSelf);
 			Assert.False(stars[2].motion.activeSelf);
 			EngineHost.step_seconds(2.5f, FRAME);
 
-			// Level 2 fills after the one second lead-in and its motion clip, level 3 one star step later.
-			List<Machine> machines = MachineManager.Instance.Machines;
-			float ratio = 3f / machines[machines.Count - 1].UnlockLevel;
-			float step = Mathf.Lerp(0.2f, 0.02f, ratio * ratio);
+			// Level 2 fills after the one second lead-in and its motion clip, level 3 one step later.
 			Assert.Equal(new[] { 2, 3 }, filled.ConvertAll(x => x.Key).ToArray());
 			Assert.InRange(filled[0].Value - start, 1.5f, 1.5f + 3 * FRAME);
 			Assert.InRange(filled[1].Value - filled[0].Value, step - 3 * FRAME, step + 3 * FRAME);

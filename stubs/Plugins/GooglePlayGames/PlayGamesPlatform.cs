@@ -140,7 +140,7 @@ namespace GooglePlayGames
 	{
 		private static PlayGamesHelperObject s_instance;
 
-		private readonly List<Action> m_queue = new List<Action>();
+		private readonly List<KeyValuePair<int, Action>> m_queue = new List<KeyValuePair<int, Action>>();
 		private string m_account;
 
 		internal static string Account
@@ -165,16 +165,16 @@ namespace GooglePlayGames
 
 		internal static void run_next_frame(Action action)
 		{
-			Instance.m_queue.Add(action);
+			Instance.m_queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
 		}
 
 		private void Update()
 		{
-			List<Action> due = new List<Action>(m_queue);
-			m_queue.Clear();
-			foreach (Action action in due)
+			List<KeyValuePair<int, Action>> due = m_queue.FindAll(call => call.Key < Time.frameCount);
+			m_queue.RemoveAll(call => call.Key < Time.frameCount);
+			foreach (KeyValuePair<int, Action> call in due)
 			{
-				action();
+				call.Value();
 			}
 		}
 	}
