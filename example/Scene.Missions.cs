@@ -50,7 +50,6 @@ public static partial class Scene
 
 	static partial void build_missions()
 	{
-		if (Environment.GetEnvironmentVariable("NO_MISSIONS") != null) return;
 		GameObject root = new GameObject("MissionManager");
 		Transform parent = root.transform;
 

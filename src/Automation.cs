@@ -16,8 +16,7 @@ public class Automation : Singleton<Automation>
 #if UNITY_EDITOR_OSX
             path = IMAutomationSettings.IMDeviceTestFilePath;
 #elif UNITY_EDITOR || UNITY_ANDROID
-            // The device storage the game can write, where LoggerUtilities.log_raw writes this file too
-            path = Application.persistentDataPath;
+            path = "/sdcard";
 #elif UNITY_IOS
             path = BridgingInterface.getDocumentsPath();
 #endif

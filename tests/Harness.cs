@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -58,14 +59,26 @@ public static class Harness
 	}
 
 	/// <summary>
-	/// Static fields back to their initial values, as in a new process (generic types aside: their
-	/// singletons are set again by the new scene's Awake).
+	/// Static fields back to their initial values, as in a new process; generic singleton bases
+	/// through the types that close them.
 	/// </summary>
 	private static void reset_statics(Assembly assembly)
 	{
+		HashSet<Type> types = new HashSet<Type>();
 		foreach (Type type in assembly.GetTypes())
 		{
-			if (type.ContainsGenericParameters)
+			for (Type t = type; t != null && t.Assembly == assembly; t = t.BaseType)
+			{
+				if (!t.ContainsGenericParameters)
+				{
+					types.Add(t);
+				}
+			}
+		}
+		foreach (Type type in types)
+		{
+			// A generic type's static constructor can't be run again by reflection: those are left.
+			if (type.IsGenericType && type.TypeInitializer != null)
 			{
 				continue;
 			}

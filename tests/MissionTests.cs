@@ -205,4 +205,26 @@ public class MissionTests
 		Assert.True(slot(0).consume_rewards());
 		Assert.Equal(coins + ((RewardResource)linear.Rewards[0]).Amount, amount(PlayerResourceType.CurrencyPrimary));
 	}
+
+	[Fact]
+	public void a_loaded_state_replaces_the_missions_in_play()
+	{
+		Harness.start();
+		byte[] state = null;
+		SaveSystem.on_save_game_state_finished_event += x => state = x;
+		List<Mission> completed = new List<Mission>();
+		Mission.on_mission_complete_event += (m, force_skipped) => completed.Add(m);
+		drop("arcade_bear");
+		MonoBehaviourSingleton<Main>.Instance.save_game();
+		Mission before = slot(0);
+		drop("arcade_dog");
+
+		// Another state (a cloud save) is loaded: the slot's mission is the saved one, and the one
+		// it replaced no longer completes.
+		SaveSystem.load_game_state(state);
+		Assert.NotSame(before, slot(0));
+		Assert.Equal(0, progress(slot(0)));
+		drop("arcade_dog");
+		Assert.Empty(completed);
+	}
 }

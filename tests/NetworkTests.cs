@@ -33,13 +33,21 @@ public class NetworkTests
 		EngineHost.resume();
 	}
 
-	// Online and dated: the start queries the date when the manager is online; a first resume
-	// also tells the change to online and queries again.
+	// Online, with the connection test and any query of the start answered (a query asked while
+	// another runs is not made).
+	static void settle()
+	{
+		Assert.True(run_until(() => NetworkStateManager.isConnected));
+		Scene.run_real_time(0.6);
+	}
+
+	// Online and dated: a resume queries the date.
 	static void start_online()
 	{
 		Harness.start();
+		settle();
 		resume();
-		Assert.True(run_until(() => NetworkStateManager.isConnected && NetworkTime.IsLoginDateSet));
+		Assert.True(run_until(() => NetworkTime.IsLoginDateSet));
 	}
 
 	// Each start puts the game's statics back as a new process has them, so listeners are added
@@ -84,11 +92,24 @@ public class NetworkTests
 		Assert.InRange((projected - dates[0]).TotalSeconds, 29, 30);
 
 		// Quitting saves the projected date, half a minute past the server's; the next start
-		// reads it back and queries: the server's date is not later, so it is refused (and kept).
-		Harness.restart();
-		Assert.True(run_until(() => NetworkTime.LastConfirmedDate != projected));
+		// reads it back. The server's date is then not later, so it is refused.
+		Environment.SetEnvironmentVariable("NTP_SERVER", "127.0.0.2");
+		try
+		{
+			Harness.restart();
+			settle();
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("NTP_SERVER", null);
+		}
+		Assert.Equal(projected, NetworkTime.LastConfirmedDate);
+		List<bool> confirmed_at_failure = new List<bool>();
+		NetworkTime.on_date_query_fail_event += () => confirmed_at_failure.Add(NetworkTime.IsLoginDateSet);
+		resume();
+		Assert.True(run_until(() => confirmed_at_failure.Count > 0));
+		Assert.Equal(new[] { false }, confirmed_at_failure);
 		Assert.True(NetworkTime.LastConfirmedDate < projected);
-		Assert.False(NetworkTime.IsLoginDateSet);
 	}
 
 	[Fact]

@@ -211,17 +211,29 @@ public class PlatformTests
 		Assert.Equal("Debug Assertion Failed!", Assert.Throws<InvalidOperationException>(() => DebugManager.assert(false, "", null)).Message);
 		Assert.Contains("[Error] Fatal assert: boom", log.ToString());
 
+		// The automation file is looked for on the device's storage; the log goes under the app's data.
 		string automation_file = Path.Combine(Harness.DataPath, "GCAutomation");
-		FieldInfo automation = typeof(Singleton<Automation>).GetField("s_instance", BindingFlags.Static | BindingFlags.NonPublic);
-		automation.SetValue(null, null);
+		if (File.Exists(Singleton<Automation>.Instance.AutomationFilePath))
+		{
+			File.Delete(Singleton<Automation>.Instance.AutomationFilePath);
+		}
+		Harness.restart();
 		Automation.log("grab", new Dictionary<string, object> { { "level", 2 } });
 		Assert.False(File.Exists(automation_file));
 
-		// A later launch with the file present (as a test device has it) appends to it.
-		File.WriteAllText(automation_file, "");
-		automation.SetValue(null, null);
-		Automation.log("grab", new Dictionary<string, object> { { "level", 2 } });
-		Automation.log("quit", null);
+		// A later launch with the file present (as a test device has it) appends to the log.
+		Directory.CreateDirectory(Path.GetDirectoryName(Singleton<Automation>.Instance.AutomationFilePath));
+		File.WriteAllText(Singleton<Automation>.Instance.AutomationFilePath, "");
+		Harness.restart();
+		try
+		{
+			Automation.log("grab", new Dictionary<string, object> { { "level", 2 } });
+			Automation.log("quit", null);
+		}
+		finally
+		{
+			File.Delete(Singleton<Automation>.Instance.AutomationFilePath);
+		}
 		Assert.Equal("grab={\"level\":2}\nquit\n", File.ReadAllText(automation_file));
 	}
 
