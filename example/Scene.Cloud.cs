@@ -8,16 +8,6 @@ using UnityEngine;
 
 public static partial class Scene
 {
-	static partial void build_cloud()
-	{
-		// On a device the network manager outlives the loading scene, so its first connection test
-		// has answered when Main signs in automatically: here it is in the scene before Main.
-		if (UnityEngine.Object.FindObjectOfType(typeof(NetworkStateManager)) == null)
-		{
-			new GameObject("NetworkStateManager").AddComponent<NetworkStateManager>();
-		}
-	}
-
 	/// <summary>
 	/// Runs frames until the service has answered the calls the game is waiting on.
 	/// </summary>

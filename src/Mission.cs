@@ -87,6 +87,15 @@ public class Mission
 	}
 
 	/// <summary>
+	/// Stops listening, for a mission taken out of play (another saved state loaded).
+	/// </summary>
+	public void release()
+	{
+		ObjectiveBase.on_objective_progress_change_event -= on_objective_progress_change_listener;
+		Assistance.release();
+	}
+
+	/// <summary>
 	/// Skips the objective, paying its remaining share of the skip cost; false when refused.
 	/// </summary>
 	public bool skip()

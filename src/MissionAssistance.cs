@@ -112,6 +112,12 @@ public class MissionAssistance
         }
     }
 
+    public void release()
+    {
+        ObjectiveBase.on_objective_progress_change_event -= new System.Action<ObjectiveBase>(on_objective_progress_change_listener);
+        Statistics.on_grab_attempts_changed_event -= new System.Action<int>(on_grab_attempts_changed_listener);
+    }
+
     public void save(string save_key)
     {
         m_data.save(save_key);

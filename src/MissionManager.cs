@@ -110,6 +110,12 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
         int mission_count = Mathf.Clamp(SaveSystem.get_int(MISSION_COUNT_SAVE_KEY, 0), 0, Slots.Count);
         for (int i = 0; i < Slots.Count; i++)
         {
+            // A reload (another saved state) first lets go of the missions in play.
+            if (Slots[i].Mission != null)
+            {
+                Slots[i].Mission.release();
+                Slots[i].Mission = null;
+            }
             // Saved missions fill the slots in order, so a mission can come back in a different
             // slot from the one it left.
             if (i < mission_count)

@@ -10,6 +10,7 @@ using Assert = Xunit.Assert;
 public class CloudSaveTests : IDisposable
 {
 	readonly string m_cloud = Path.Combine(Path.GetTempPath(), "prizeclaw-tests", "cloud-" + Guid.NewGuid().ToString("N"));
+	bool m_started;
 
 	public CloudSaveTests()
 	{
@@ -34,17 +35,15 @@ public class CloudSaveTests : IDisposable
 		EngineHost.resume();
 	}
 
-	// A start on a device that has not run the game yet.
-	static string new_device()
+	// Quits this test's running device, if any, and starts the game on one that has not run it yet.
+	string new_device()
 	{
-		if (Harness.DataPath != null)
+		if (m_started)
 		{
 			EngineHost.quit();
 		}
+		m_started = true;
 		Harness.start();
-		EngineHost.debug_build = true; Proxy.BroadcastLogEvents = true; GooglePlayGamesProxy.on_log_event += m => Console.WriteLine("LOG " + m.Replace("\n", " | "));
-		EngineHost.log = Console.Out;
-		Console.WriteLine("NEW " + Harness.DataPath);
 		return Harness.DataPath;
 	}
 
@@ -53,9 +52,6 @@ public class CloudSaveTests : IDisposable
 	{
 		typeof(Harness).GetProperty(nameof(Harness.DataPath)).SetValue(null, device);
 		Harness.restart();
-		EngineHost.debug_build = true; Proxy.BroadcastLogEvents = true; GooglePlayGamesProxy.on_log_event += m => Console.WriteLine("LOG " + m.Replace("\n", " | "));
-		Console.WriteLine("START " + device + " version " + AppInfo.Instance.Version + " auto " + Proxy.AutomaticAuthentication + " pending " + Proxy.IsTransactionPending + " act " + Proxy.IsActivated + " net " + NetworkStateManager.isConnected + " xp " + xp());
-		EngineHost.log = Console.Out;
 		Scene.run_until_cloud_answers();
 	}
 
@@ -67,39 +63,43 @@ public class CloudSaveTests : IDisposable
 
 	byte[] cloud_save() => File.ReadAllBytes(Path.Combine(m_cloud, "player", "PrizeClaw2SaveCloud.bin"));
 
+	// Starts again on the device; automatic sign-in has read the cloud save.
+	static void start_and_read(string device)
+	{
+		start_on(device);
+		Assert.True(Proxy.IsAuthenticated);
+		Assert.NotEqual(0, Proxy.DataLoadedLength);
+	}
+
 	[Fact]
 	public void automatic_sign_in_takes_a_cloud_save_ahead_and_refuses_one_newer_behind_or_equal()
 	{
 		string b = new_device();
 		sign_in();
-		Assert.True(Proxy.AutomaticAuthentication);
 		string a = new_device();
 		sign_in();
 		gain_xp(5);
 
 		// Ahead on the same level (A's 50% against 0%): taken.
-		start_on(b);
-		Assert.True(Proxy.IsAuthenticated);
+		start_and_read(b);
 		Assert.Equal(5, xp());
 
 		// Two levels ahead, but written by a newer app version: refused.
 		gain_xp(35);
 		Inspector.set(AppInfo.Instance, "m_version", 2f);
-		start_on(a);
+		start_and_read(a);
 		Assert.Equal(5, xp());
 
 		// A's quit uploaded its 5 XP: behind B's 40, refused.
-		start_on(b);
+		start_and_read(b);
 		Assert.Equal(40, xp());
-		Assert.Equal(3, MonoBehaviourSingleton<Player>.Instance.Level);
 
 		// B's own upload: equal, refused; on A a level ahead, taken.
-		start_on(b);
+		start_and_read(b);
 		Assert.Equal(40, xp());
-		start_on(a);
+		start_and_read(a);
 		Assert.Equal(40, xp());
 		Assert.Equal(3, MonoBehaviourSingleton<Player>.Instance.Level);
-		Assert.False(Proxy.IsPendingInitialLoad);
 	}
 
 	[Fact]

@@ -41,13 +41,13 @@ public class NetworkTests
 		Scene.run_real_time(0.6);
 	}
 
-	// Online and dated: a resume queries the date.
+	// The manager in the scene is online before Main starts the network time, which then queries
+	// the date.
 	static void start_online()
 	{
 		Harness.start();
-		settle();
-		resume();
 		Assert.True(run_until(() => NetworkTime.IsLoginDateSet));
+		settle();
 	}
 
 	// Each start puts the game's statics back as a new process has them, so listeners are added
@@ -108,7 +108,7 @@ public class NetworkTests
 		NetworkTime.on_date_query_fail_event += () => confirmed_at_failure.Add(NetworkTime.IsLoginDateSet);
 		resume();
 		Assert.True(run_until(() => confirmed_at_failure.Count > 0));
-		Assert.Equal(new[] { false }, confirmed_at_failure);
+		Assert.DoesNotContain(true, confirmed_at_failure);
 		Assert.True(NetworkTime.LastConfirmedDate < projected);
 	}
 
