@@ -50,8 +50,7 @@ public class CloudSaveTests : IDisposable
 	// Quits the running device and starts the game again on the given one.
 	static void start_on(string device)
 	{
-		typeof(Harness).GetProperty(nameof(Harness.DataPath)).SetValue(null, device);
-		Harness.restart();
+		Harness.restart(device);
 		Scene.run_until_cloud_answers();
 	}
 

@@ -29,9 +29,13 @@ public static class Harness
 		boot();
 	}
 
-	public static void restart()
+	/// <summary>
+	/// Quits and starts again, on the same data folder or on another one (another device).
+	/// </summary>
+	public static void restart(string data_path = null)
 	{
 		EngineHost.quit();
+		DataPath = data_path ?? DataPath;
 		boot();
 	}
 

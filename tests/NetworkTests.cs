@@ -47,7 +47,6 @@ public class NetworkTests
 	{
 		Harness.start();
 		Assert.True(run_until(() => NetworkTime.IsLoginDateSet));
-		settle();
 	}
 
 	// Each start puts the game's statics back as a new process has them, so listeners are added
@@ -68,6 +67,7 @@ public class NetworkTests
 	public void date_query_confirms_and_projects_the_server_date_and_refuses_an_earlier_one()
 	{
 		start_online();
+		settle();
 		List<DateTime> dates = new List<DateTime>();
 		NetworkStateManager.on_date_set_event += dates.Add;
 		try

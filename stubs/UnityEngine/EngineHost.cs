@@ -134,7 +134,7 @@ namespace UnityEngine
 		}
 
 		// Back to a fresh start: scene objects destroyed (OnDestroy sent), resources, coroutines,
-		// touches, time and unsaved PlayerPrefs dropped, Social.Active cleared. The persistent data
+		// touches, time and unsaved PlayerPrefs dropped, Social.Active back to the local platform. The persistent data
 		// path, screen size and log stay.
 		public static void reset()
 		{
@@ -160,7 +160,7 @@ namespace UnityEngine
 			Time.s_slept = 0;
 			s_fixed_time_left = 0;
 			PlayerPrefs.drop();
-			Social.Active = null;
+			Social.Active = Social.s_local;
 			android_calls.Clear();
 		}
 

@@ -132,10 +132,21 @@ namespace UnityEngine
 		public AndroidJavaClass(string className) : base(className, false) { }
 	}
 
-	// Null until the sign-in plug-in sets it.
+	// The engine's local platform until the sign-in plug-in sets another: it has no accounts, so a
+	// sign-in through it fails.
 	public static class Social
 	{
-		public static ISocialPlatform Active { get; set; }
+		sealed class LocalPlatform : ISocialPlatform, ILocalUser
+		{
+			public ILocalUser localUser => this;
+			public void Authenticate(Action<bool> callback) => callback(false);
+			public bool authenticated => false;
+			public string userName => string.Empty;
+			public string id => string.Empty;
+		}
+
+		internal static readonly ISocialPlatform s_local = new LocalPlatform();
+		public static ISocialPlatform Active { get; set; } = s_local;
 		public static ILocalUser localUser => Active.localUser;
 	}
 }

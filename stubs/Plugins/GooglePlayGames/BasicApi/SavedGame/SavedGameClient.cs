@@ -16,7 +16,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public enum SavedGameRequestStatus
 	{
 		Success = 1,
-		InternalError = -2,
 		AuthenticationError = -3,
 		BadInputError = -4
 	}
