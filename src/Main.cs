@@ -92,6 +92,15 @@ public class Main : MonoBehaviourSingleton<Main>
 	/// </summary>
 	public void save_game()
 	{
+		save_systems();
+		SaveSystem.save_game_state();
+	}
+
+	/// <summary>
+	/// Has every system write its state into SaveSystem.
+	/// </summary>
+	public void save_systems()
+	{
 		SaveSystem.set_float(PLAY_TIME_SAVE_KEY, PlayTimeSeconds);
 		SaveSystem.set_float(APP_VERSION_SAVE_KEY, AppInfo.Instance.Version);
 		MonoBehaviourSingleton<PlayerResourceManager>.Instance?.save();
@@ -107,7 +116,6 @@ public class Main : MonoBehaviourSingleton<Main>
 		{
 			MonoBehaviourSingleton<WorldObjectFactory>.Instance?.save_current_objects();
 		}
-		SaveSystem.save_game_state();
 	}
 
 	/// <summary>

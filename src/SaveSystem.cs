@@ -14,6 +14,8 @@ public static class SaveSystem
 	public const string SAVE_FILE_NAME = "GameState.json";
 
 	private static Hashtable s_values;
+	// The local state, set aside while a loaded one is tried; dropped once a save writes the file.
+	private static Hashtable s_local_values;
 
 	public static event Action<byte[]> on_save_game_state_finished_event;
 
@@ -136,15 +138,29 @@ public static class SaveSystem
 	}
 
 	/// <summary>
-	/// Replaces the state with the given bytes (null reloads the local file) and has every system
-	/// read it again.
+	/// Replaces the state with the given bytes and has every system read it again. Null goes back to
+	/// the local state: the one in play before the last bytes were loaded, or else the local file.
 	/// </summary>
 	public static void load_game_state(byte[] data)
 	{
-		s_values = data == null ? read_local() : decode(data);
-		if (MonoBehaviourSingleton<Main>.Instance != null)
+		Main main = MonoBehaviourSingleton<Main>.Instance;
+		if (data != null)
 		{
-			MonoBehaviourSingleton<Main>.Instance.load_systems();
+			if (main != null)
+			{
+				main.save_systems();
+			}
+			s_local_values = s_local_values ?? (Hashtable)Values.Clone();
+			s_values = decode(data);
+		}
+		else
+		{
+			s_values = s_local_values ?? read_local();
+			s_local_values = null;
+		}
+		if (main != null)
+		{
+			main.load_systems();
 		}
 	}
 
@@ -155,6 +171,7 @@ public static class SaveSystem
 	{
 		byte[] data = Encoding.UTF8.GetBytes(JSONUtility.encode_json(Values));
 		File.WriteAllBytes(LocalFilePath, data);
+		s_local_values = null;
 		if (on_save_game_state_finished_event != null)
 		{
 			on_save_game_state_finished_event(data);
@@ -167,5 +184,6 @@ public static class SaveSystem
 	public static void reset()
 	{
 		s_values = null;
+		s_local_values = null;
 	}
 }

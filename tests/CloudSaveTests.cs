@@ -93,11 +93,19 @@ public class CloudSaveTests : IDisposable
 		start_and_read(b);
 		Assert.Equal(40, xp());
 
-		// B's own upload: equal, refused; on A a level ahead, taken.
+		// B's own upload: equal, refused, and progress not yet saved stays in play.
 		start_and_read(b);
 		Assert.Equal(40, xp());
+		gain_xp(1);
+		Proxy.show_select_saved_game_ui();
+		Harness.frames(1);
+		Scene.run_until_cloud_answers();
+		Assert.NotEqual(0, Proxy.DataLoadedLength);
+		Assert.Equal(41, xp());
+
+		// On A a level ahead, taken.
 		start_and_read(a);
-		Assert.Equal(40, xp());
+		Assert.Equal(41, xp());
 		Assert.Equal(3, MonoBehaviourSingleton<Player>.Instance.Level);
 	}
 
