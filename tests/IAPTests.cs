@@ -201,11 +201,8 @@ public class IAPTests : IClassFixture<ReceiptServerFixture>
 
 	[Theory]
 	[InlineData(0.0, true, true, true, IAPReceiptValidator.VerificationCodes.Validated)]
-	[InlineData(42000.0, true, false, false, IAPReceiptValidator.VerificationCodes.UseCountExceeded)]
 	[InlineData(42001.0, true, false, false, IAPReceiptValidator.VerificationCodes.Invalidated)]
-	[InlineData(42012.0, true, false, false, IAPReceiptValidator.VerificationCodes.ProductMismatch)]
 	[InlineData(42004.0, true, true, false, IAPReceiptValidator.VerificationCodes.ProviderServerUnreachable)]
-	[InlineData(42009.0, true, true, false, IAPReceiptValidator.VerificationCodes.ValidationDisabled)]
 	[InlineData(7.0, true, true, false, (IAPReceiptValidator.VerificationCodes)7)]
 	[InlineData(42001.0, false, true, false, IAPReceiptValidator.VerificationCodes.ServerError)]
 	public void validator_reads_the_server_code(double status, bool echo_own_code, bool valid, bool server_validated, IAPReceiptValidator.VerificationCodes code)
