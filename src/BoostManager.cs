@@ -14,10 +14,6 @@ public class BoostManager : MonoBehaviourSingleton<BoostManager>
 		Boosts = new List<Boost>(GetComponentsInChildren<Boost>(true));
 	}
 
-	public void on_setup()
-	{
-	}
-
 	public void load()
 	{
 		Boosts.ForEach(x => x.load());

@@ -24,10 +24,6 @@ public class ClawInventory : MonoBehaviourSingleton<ClawInventory>
 		return "ClawInventory::Claw[" + index.ToString("00") + "]::";
 	}
 
-	public void on_setup()
-	{
-	}
-
 	public void load()
 	{
 		Claws.Clear();

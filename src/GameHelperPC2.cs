@@ -20,8 +20,7 @@ public static class GameHelperPC2
 	}
 
 	/// <summary>
-	/// The screen point of a transform (plus a world offset) as seen by the front camera: the
-	/// inverse of Camera.ScreenPointToRay, a screen pixel per world unit from the camera's corner.
+	/// The screen point of a transform (plus a world offset) as seen by the front camera.
 	/// </summary>
 	public static Vector2 screen_position(Transform transform, Vector3 offset)
 	{
@@ -36,7 +35,7 @@ public static class GameHelperPC2
 		}
 		if (front != null)
 		{
-			position = position - front.transform.position;
+			position = front.WorldToScreenPoint(position);
 		}
 		return new Vector2(position.x, position.y);
 	}

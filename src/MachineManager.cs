@@ -19,10 +19,6 @@ public class MachineManager : MonoBehaviourSingleton<MachineManager>
 		Machines.Sort((a, b) => a.UnlockLevel.CompareTo(b.UnlockLevel));
 	}
 
-	public void on_setup()
-	{
-	}
-
 	/// <summary>
 	/// The saved machine becomes current if it is still unlocked; otherwise the first machine.
 	/// </summary>

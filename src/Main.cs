@@ -38,15 +38,10 @@ public class Main : MonoBehaviourSingleton<Main>
 		SessionManager.OnApplicationResumeEvent -= on_application_resume_listener;
 		SessionManager.OnApplicationResumeEvent += on_application_resume_listener;
 
-		MonoBehaviourSingleton<PlayerResourceManager>.Instance?.on_setup();
 		MonoBehaviourSingleton<Player>.Instance?.on_setup();
 		MonoBehaviourSingleton<PrizeLineManager>.Instance?.on_setup();
 		MonoBehaviourSingleton<PrizeManager>.Instance?.on_setup();
-		MonoBehaviourSingleton<MachineManager>.Instance?.on_setup();
-		MonoBehaviourSingleton<WorldObjectFactory>.Instance?.on_setup();
 		MonoBehaviourSingleton<CapsuleManager>.Instance?.on_setup();
-		MonoBehaviourSingleton<BoostManager>.Instance?.on_setup();
-		MonoBehaviourSingleton<ClawInventory>.Instance?.on_setup();
 		MonoBehaviourSingleton<MissionManager>.Instance?.on_setup();
 		MonoBehaviourSingleton<LoginRewardManager>.Instance?.on_setup();
 		MonoBehaviourSingleton<IAPManager>.Instance?.on_setup();

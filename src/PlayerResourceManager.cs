@@ -24,10 +24,6 @@ public class PlayerResourceManager : MonoBehaviourSingleton<PlayerResourceManage
 		return "PlayerResource::" + resource_type;
 	}
 
-	public void on_setup()
-	{
-	}
-
 	public void load()
 	{
 		m_amounts.Clear();

@@ -27,10 +27,6 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
 		MonoBehaviourSingleton<WorldObjectFactory>.Instance = this;
 	}
 
-	public void on_setup()
-	{
-	}
-
 	private void Update()
 	{
 		if (m_queue.Count == 0)

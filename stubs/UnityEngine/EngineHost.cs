@@ -586,17 +586,13 @@ namespace UnityEngine
 				return value;
 			if (type.IsEnum)
 				return value is string s ? Enum.Parse(type, s, true) : Enum.ToObject(type, value);
-			Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+			Type element = AssetFile.element_type(type);
 			if (element is not null && value is IEnumerable items)
 			{
-				IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+				List<object> converted = new List<object>();
 				foreach (object item in items)
-					list.Add(convert(item, element));
-				if (!type.IsArray)
-					return list;
-				Array array = Array.CreateInstance(element, list.Count);
-				list.CopyTo(array, 0);
-				return array;
+					converted.Add(convert(item, element));
+				return AssetFile.collection(type, element, converted);
 			}
 			return Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
