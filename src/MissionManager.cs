@@ -69,6 +69,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
         {
             x.debug_reset_completion_data();
         });
+        PreviousPriority = 0;
     }
 
     public void debug_reset_repeatable_missions()

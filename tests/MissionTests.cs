@@ -67,11 +67,16 @@ public class MissionTests
 	public void debug_methods_skip_and_reset_the_linear_run()
 	{
 		Harness.start();
-		Manager.debug_skip_linear_missions();
 		drop("arcade_bear");
-		Assert.Equal("priority", slot(0).UniqueGeneratorID);
+		Manager.debug_skip_linear_missions();
+		Assert.False(Manager.LinearMissionGenerators[0].IsGeneratorActive);
 		Manager.debug_reset_linear_missions();
 		Assert.True(Manager.LinearMissionGenerators[0].IsGeneratorActive);
+
+		// The run is offered again in this session once a slot is free.
+		Manager.Slots[0].Mission = null;
+		drop("arcade_dog");
+		Assert.Equal("linear_monkey_03", slot(0).UniqueGeneratorID);
 	}
 
 	[Fact]

@@ -175,8 +175,8 @@ public class NetworkTests
 		start_online();
 		List<string> finished = new List<string>();
 		TimerNetwork.on_timer_finished_event += finished.Add;
-		TimerNetwork timer = new TimerNetwork("net", TimeSpan.FromSeconds(0.5));
-		DateTime target = NetworkTime.LastConfirmedDate.AddSeconds(0.5);
+		TimerNetwork timer = new TimerNetwork("net", TimeSpan.FromSeconds(2.5));
+		DateTime target = NetworkTime.LastConfirmedDate.AddSeconds(2.5);
 		Assert.Equal(target, timer.TargetDate);
 
 		// Once its time has run, it asks the network again; that date is past the target.
@@ -187,7 +187,7 @@ public class NetworkTests
 		Harness.restart();
 		TimerNetwork loaded = TimerNetwork.load("net");
 		Assert.Equal(target, loaded.TargetDate);
-		Assert.Equal(TimeSpan.FromSeconds(0.5), loaded.OriginalDuration);
+		Assert.Equal(TimeSpan.FromSeconds(2.5), loaded.OriginalDuration);
 		loaded.clear();
 		Assert.Null(TimerNetwork.load("net"));
 	}

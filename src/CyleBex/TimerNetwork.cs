@@ -154,6 +154,7 @@ namespace CyleBex
 						// We are at the point where we need to confirm with the network so we do not overshoot.
 						if( m_internal_update_timer >= TimeRemaining.TotalSeconds )
 						{
+							m_internal_update_timer = 0;
 							NetworkTime.update_network_date();
 						}
 					}
