@@ -19,9 +19,6 @@ public static partial class Scene
 	// The store's offers, and the store's inventory (prices in the player's currency) for them.
 	static partial void build_iap()
 	{
-		if (GameObject.Find(CoroutineManager.COROUTINE_MANAGER_NAME) == null)
-			new GameObject(CoroutineManager.COROUTINE_MANAGER_NAME).AddComponent<CoroutineManager>();
-
 		List<IAPOffer> offers = new List<IAPOffer>
 		{
 			make_offer("gems_small", "GemsSmall", "0.99", true, false, PlayerResourceType.CurrencyPremium, 100),

@@ -10,7 +10,6 @@ public static partial class Scene
 	public static GameObject build()
 	{
 		EngineHost.begin_scene();
-		new GameObject(CoroutineManager.COROUTINE_MANAGER_NAME).AddComponent<CoroutineManager>();
 		new GameObject("LocalizationText").AddComponent<LocalizationText>();
 		build_platform();
 		build_loot();
