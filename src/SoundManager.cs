@@ -1,23 +1,18 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Plays the game's sounds. With no audio device behind the engine stand-in, a played sound is
-/// logged and kept in PlayedSounds.
+/// logged.
 /// </summary>
 public class SoundManager : MonoBehaviourSingleton<SoundManager>
 {
-	public List<SoundType> PlayedSounds { get; private set; }
-
 	private void Awake()
 	{
 		MonoBehaviourSingleton<SoundManager>.Instance = this;
-		PlayedSounds = new List<SoundType>();
 	}
 
 	public void play_sound(SoundType sound_type)
 	{
-		PlayedSounds.Add(sound_type);
 		Debug.Log("Sound: " + sound_type);
 	}
 

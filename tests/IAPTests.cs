@@ -167,8 +167,12 @@ public class IAPTests : IClassFixture<ReceiptServerFixture>
 		Assert.Equal(new[] { "CurrencyPremium 200", "CurrencyPrimary 2000", "CurrencyPremium 100" }, paid_contents);
 		Assert.True(IAP.MadePurchaseEver);
 
-		// Once saved, the held entitlement and the consumed purchase are not paid again.
-		Harness.restart();
+		// Once saved, the held entitlement and the consumed purchase are not paid again; the
+		// store still holds the entitlement.
+		EngineHost.quit();
+		EngineHost.reset();
+		Scene.build();
+		Harness.frames(1);
 		paid_contents = record_iap_payments();
 		frames_until(() => IAP.Platform.ReadyForPurchases);
 		Assert.Empty(paid_contents);

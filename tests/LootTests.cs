@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -44,19 +45,20 @@ public class LootTests
 		List<int> levels = new List<int>();
 		LootBase.on_loot_acquired_event += data => acquired.Add(data.loot.UniqueID + " " + data.acquisition_type + " " + data.rewards.Count);
 		Player.on_level_increased_event += level => levels.Add(level);
-		SoundManager sounds = MonoBehaviourSingleton<SoundManager>.Instance;
+		StringWriter log = new StringWriter();
+		EngineHost.log = log;
 
 		grab_into_bin("arcade_bear");
 		Assert.Equal(new List<string> { "arcade_bear ClawGrab 2" }, acquired);
 		Assert.Equal(1, prize("arcade_bear").PrizeCount);
 		Assert.Equal(4, Resources.get_amount(PlayerResourceType.XP));
 		Assert.Equal(52, Resources.get_amount(PlayerResourceType.CurrencyPrimary));
-		Assert.Contains(SoundType.BinItemAcquired, sounds.PlayedSounds);
+		Assert.Contains("Sound: BinItemAcquired", log.ToString());
 		Assert.True(effect("CollectedFx").isPlaying);
-		Assert.DoesNotContain(SoundType.BinRareItemAcquired, sounds.PlayedSounds);
+		Assert.DoesNotContain("Sound: BinRareItemAcquired", log.ToString());
 
 		grab_into_bin("arcade_cat");
-		Assert.Contains(SoundType.BinRareItemAcquired, sounds.PlayedSounds);
+		Assert.Contains("Sound: BinRareItemAcquired", log.ToString());
 		Assert.True(effect("RareCollectedFx").isPlaying);
 		Assert.Equal(new List<int> { 2 }, levels);
 		Assert.Equal(2, MonoBehaviourSingleton<Player>.Instance.Level);

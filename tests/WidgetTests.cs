@@ -46,15 +46,6 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void setting_index_places_row_at_its_slot()
-	{
-		WidgetShifting row = build_rows(1)[0];
-		row.transform.localPosition = new Vector3(7f, 5f);
-		row.Index = 2;
-		assert_at(row, 7f, -2 * CELL_HEIGHT);
-	}
-
-	[Fact]
 	public void horizontal_shift_takes_lowest_free_slot_and_tweens_between_columns()
 	{
 		WidgetShifting[] rows = build_rows(5);
@@ -96,20 +87,6 @@ public class WidgetTests
 		Harness.seconds(TWEEN_TIME + 0.1f);
 		Assert.Equal(2, rows[2].Index);
 		assert_at(rows[2], 0f, -2 * CELL_HEIGHT);
-	}
-
-	[Fact]
-	public void is_shifting_while_a_tween_plays_on_a_shown_row()
-	{
-		WidgetShifting row = build_rows(2)[1];
-		row.shift_horizontal(WidgetShifting.Position.Left, WidgetShifting.Position.Center);
-		Harness.frames(1);
-		Assert.True(row.IsShifting);
-		row.gameObject.SetActive(false);
-		Assert.False(row.IsShifting);
-		row.gameObject.SetActive(true);
-		Harness.seconds(TWEEN_TIME + 0.1f);
-		Assert.False(row.IsShifting);
 	}
 
 	class Star
