@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -42,7 +43,7 @@ public static class Harness
 	private static void boot()
 	{
 		EngineHost.reset();
-		reset_statics(typeof(Main).Assembly);
+		reset_statics();
 		EngineHost.log = null;
 		EngineHost.set_persistent_data_path(DataPath);
 		Scene.build();
@@ -63,11 +64,17 @@ public static class Harness
 	}
 
 	/// <summary>
-	/// Static fields back to their initial values, as in a new process; generic singleton bases
-	/// through the types that close them.
+	/// The game's static fields, generic singleton bases through the types that close them, with
+	/// the values a new process starts with. The runtime runs a static constructor once only, so
+	/// they are taken as the tests load, before any test runs; a value that can change in place
+	/// (any reference but a string) is not kept, and the field starts again as null.
 	/// </summary>
-	private static void reset_statics(Assembly assembly)
+	private static readonly Dictionary<FieldInfo, object> s_initial_statics = new Dictionary<FieldInfo, object>();
+
+	[ModuleInitializer]
+	internal static void take_initial_statics()
 	{
+		Assembly assembly = typeof(Main).Assembly;
 		HashSet<Type> types = new HashSet<Type>();
 		foreach (Type type in assembly.GetTypes())
 		{
@@ -81,7 +88,7 @@ public static class Harness
 		}
 		foreach (Type type in types)
 		{
-			// A generic type's static constructor can't be run again by reflection: those are left.
+			// A generic type's static constructor fills what the type holds: those are left.
 			if (type.IsGenericType && type.TypeInitializer != null)
 			{
 				continue;
@@ -90,13 +97,21 @@ public static class Harness
 			{
 				if (!field.IsLiteral && !field.IsInitOnly)
 				{
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+					object value = field.GetValue(null);
+					s_initial_statics[field] = field.FieldType.IsValueType || value is string ? value : null;
 				}
 			}
-			if (type.TypeInitializer != null)
-			{
-				type.TypeInitializer.Invoke(null, null);
-			}
+		}
+	}
+
+	/// <summary>
+	/// Static fields back to their initial values, as in a new process.
+	/// </summary>
+	private static void reset_statics()
+	{
+		foreach (KeyValuePair<FieldInfo, object> field in s_initial_statics)
+		{
+			field.Key.SetValue(null, field.Value);
 		}
 	}
 }
