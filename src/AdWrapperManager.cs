@@ -36,14 +36,9 @@ public class AdWrapperManager : MonoBehaviourSingleton<AdWrapperManager>
 		return banner != null && banner.enable(refresh_frequency_in_sec, position, params_in);
 	}
 
-	public void show_banner() { get_adapter<IBanner>()?.show(); }
-	public void hide_banner() { get_adapter<IBanner>()?.hide(); }
-	public void next_banner() { get_adapter<IBanner>()?.next(); }
-	public void disable_banner() { get_adapter<IBanner>()?.disable(); }
 	public void cache_interstitial(string placement_alias) { get_adapter<IInterstitial>()?.cache(placement_alias); }
 	public void show_interstitial(string placement_alias) { get_adapter<IInterstitial>()?.show(placement_alias); }
 	public void cache_incentivized(string placement_alias) { get_adapter<IIncentivized>()?.cache(placement_alias); }
-	public void show_incentivized(string placement_alias) { get_adapter<IIncentivized>()?.show(placement_alias); }
 
 	private void OnApplicationPause(bool paused)
 	{

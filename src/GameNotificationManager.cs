@@ -10,23 +10,9 @@ public class GameNotificationManager : MonoBehaviourSingleton<GameNotificationMa
 {
 	[SerializeField] private GameNotificationBase[] m_notifications = new GameNotificationBase[0];
 
-	private Dictionary<NotificationType, GameNotificationBase> m_notifications_by_type = new Dictionary<NotificationType, GameNotificationBase>();
-
 	private void Awake()
 	{
 		MonoBehaviourSingleton<GameNotificationManager>.Instance = this;
-	}
-
-	public void on_setup()
-	{
-		m_notifications_by_type.Clear();
-		foreach (GameNotificationBase notification in m_notifications)
-		{
-			if (notification != null && !m_notifications_by_type.ContainsKey(notification.Type))
-			{
-				m_notifications_by_type.Add(notification.Type, notification);
-			}
-		}
 	}
 
 	/// <summary>
@@ -35,8 +21,7 @@ public class GameNotificationManager : MonoBehaviourSingleton<GameNotificationMa
 	/// </summary>
 	public GameNotificationBase get_notification(NotificationType type, bool assert_if_missing)
 	{
-		GameNotificationBase notification;
-		m_notifications_by_type.TryGetValue(type, out notification);
+		GameNotificationBase notification = System.Array.Find(m_notifications, x => x != null && x.Type == type);
 		if (assert_if_missing)
 		{
 			DebugManager.assert(notification != null, "No notification of type " + type, this);

@@ -8,8 +8,6 @@ using UnityEngine;
 public class LinearMissionGenerator : MissionGenerator
 {
 	[SerializeField] private int m_priority;
-	[SerializeField] private int m_assistance_grab_threshold;
-	[SerializeField] private int m_assistance_spawn_max;
 
 	public int Priority
 	{
@@ -33,9 +31,6 @@ public class LinearMissionGenerator : MissionGenerator
 		{
 			action.activate();
 		}
-		MissionAssistanceData assistance = new MissionAssistanceData();
-		assistance.GrabThreshold = m_assistance_grab_threshold;
-		assistance.SpawnMax = m_assistance_spawn_max;
-		return new Mission(UniqueGeneratorID, objective, RewardGenerators.ConvertAll(x => x.generate()), assistance);
+		return make_mission(objective);
 	}
 }

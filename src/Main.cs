@@ -45,7 +45,6 @@ public class Main : MonoBehaviourSingleton<Main>
 		MonoBehaviourSingleton<MissionManager>.Instance?.on_setup();
 		MonoBehaviourSingleton<LoginRewardManager>.Instance?.on_setup();
 		MonoBehaviourSingleton<IAPManager>.Instance?.on_setup();
-		MonoBehaviourSingleton<GameNotificationManager>.Instance?.on_setup();
 		load_systems();
 
 		NetworkTime.initialize();

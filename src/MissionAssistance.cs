@@ -57,8 +57,7 @@ public class MissionAssistance
                     // subscribing when the saved count is already at the maximum.
                     if (m_data.SpawnCount >= m_data.SpawnMax)
                     {
-                        ObjectiveBase.on_objective_progress_change_event -= new System.Action<ObjectiveBase>(on_objective_progress_change_listener);
-                        Statistics.on_grab_attempts_changed_event -= new System.Action<int>(on_grab_attempts_changed_listener);
+                        release();
                     }
                 }
             }
@@ -88,8 +87,7 @@ public class MissionAssistance
             // with the 1f value it reaches on completion.
             if (m_objective_base.Progress == 1f)
             {
-                ObjectiveBase.on_objective_progress_change_event -= new System.Action<ObjectiveBase>(on_objective_progress_change_listener);
-                Statistics.on_grab_attempts_changed_event -= new System.Action<int>(on_grab_attempts_changed_listener);
+                release();
             }
         }
     }

@@ -8,6 +8,12 @@ public abstract class MissionGenerator : MonoBehaviour
     [SerializeField]
     private string m_unique_generator_id;
 
+    [SerializeField]
+    private int m_assistance_grab_threshold;
+
+    [SerializeField]
+    private int m_assistance_spawn_max;
+
     /// <summary>
     /// Read from and written to the save system on every access; an unsaved key yields
     /// default(DateTime).
@@ -53,6 +59,17 @@ public abstract class MissionGenerator : MonoBehaviour
     }
 
     public abstract bool IsGeneratorActive { get; }
+
+    /// <summary>
+    /// A mission of this generator with the objective, fresh rewards and its assistance settings.
+    /// </summary>
+    protected Mission make_mission(ObjectiveBase objective)
+    {
+        MissionAssistanceData assistance = new MissionAssistanceData();
+        assistance.GrabThreshold = m_assistance_grab_threshold;
+        assistance.SpawnMax = m_assistance_spawn_max;
+        return new Mission(UniqueGeneratorID, objective, RewardGenerators.ConvertAll(x => x.generate()), assistance);
+    }
 
     public void debug_reset_completion_data()
     {

@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class RepeatableMissionGenerator : MissionGenerator
 {
-	[SerializeField] private int m_assistance_grab_threshold;
-	[SerializeField] private int m_assistance_spawn_max;
 
 	public override bool IsGeneratorActive
 	{
@@ -28,9 +26,13 @@ public class RepeatableMissionGenerator : MissionGenerator
 
 	private void on_mission_complete_listener(Mission mission, bool force_skipped)
 	{
+		if (mission.UniqueGeneratorID != UniqueGeneratorID)
+		{
+			return;
+		}
 		foreach (ObjectiveGeneratorBase generator in ObjectiveGenerators)
 		{
-			if (mission.UniqueGeneratorID == UniqueGeneratorID && generator.UniqueID == mission.Objective.UniqueObjectiveGeneratorID)
+			if (generator.UniqueID == mission.Objective.UniqueObjectiveGeneratorID)
 			{
 				generator.LastCompleteDate = NetworkTime.ProjectedDate;
 			}
@@ -47,9 +49,6 @@ public class RepeatableMissionGenerator : MissionGenerator
 		{
 			return null;
 		}
-		MissionAssistanceData assistance = new MissionAssistanceData();
-		assistance.GrabThreshold = m_assistance_grab_threshold;
-		assistance.SpawnMax = m_assistance_spawn_max;
-		return new Mission(UniqueGeneratorID, objective, RewardGenerators.ConvertAll(x => x.generate()), assistance);
+		return make_mission(objective);
 	}
 }

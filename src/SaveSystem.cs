@@ -46,11 +46,6 @@ public static class SaveSystem
 		return Values.ContainsKey(key);
 	}
 
-	public static void delete_key(string key)
-	{
-		Values.Remove(key);
-	}
-
 	private static string get_raw(string key)
 	{
 		return Values[key] as string;

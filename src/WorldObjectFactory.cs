@@ -11,8 +11,7 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
 	[SerializeField] private float m_spawn_interval = 0.5f;
 
 	private List<WorldObject> m_objects = new List<WorldObject>();
-	private List<LootBase> m_queue = new List<LootBase>();
-	private List<SpawnSource> m_queue_sources = new List<SpawnSource>();
+	private List<KeyValuePair<LootBase, SpawnSource>> m_queue = new List<KeyValuePair<LootBase, SpawnSource>>();
 	private float m_spawn_timer;
 	private Machine m_machine;
 	private MachineLogic m_logic;
@@ -37,17 +36,15 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
 		if (m_spawn_timer >= m_spawn_interval)
 		{
 			m_spawn_timer = 0f;
-			LootBase loot = m_queue[0];
-			SpawnSource source = m_queue_sources[0];
+			KeyValuePair<LootBase, SpawnSource> queued = m_queue[0];
 			m_queue.RemoveAt(0);
-			m_queue_sources.RemoveAt(0);
-			create(loot, source);
+			create(queued.Key, queued.Value);
 		}
 	}
 
 	public bool is_loot_queued(LootBase loot)
 	{
-		return m_queue.Contains(loot);
+		return m_queue.Exists(x => x.Key == loot);
 	}
 
 	/// <summary>
@@ -59,8 +56,7 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
 		{
 			return create(loot, spawn_source);
 		}
-		m_queue.Add(loot);
-		m_queue_sources.Add(spawn_source);
+		m_queue.Add(new KeyValuePair<LootBase, SpawnSource>(loot, spawn_source));
 		return null;
 	}
 
@@ -114,11 +110,7 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
 		SaveSystem.set_int(get_count_save_key(machine_type), count);
 		for (int i = 0; i < count; i++)
 		{
-			string key = get_save_key(machine_type, i);
-			SaveSystem.set_string(key + "LootID", objects[i].LootID);
-			save_vector(key + "Position", objects[i].Position);
-			save_vector(key + "Rotation", objects[i].Rotation);
-			SaveSystem.set_int(key + "GrabsElapsed", objects[i].GrabsElapsed);
+			objects[i].save(get_save_key(machine_type, i));
 		}
 	}
 
@@ -140,12 +132,12 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
 		int count = SaveSystem.get_int(get_count_save_key(machine.MachineType), 0);
 		for (int i = 0; i < count; i++)
 		{
-			string key = get_save_key(machine.MachineType, i);
-			LootBase loot = GameHelperPC2.get_loot(SaveSystem.get_string(key + "LootID"));
+			WorldObjectSaveData data = WorldObjectSaveData.load(get_save_key(machine.MachineType, i));
+			LootBase loot = GameHelperPC2.get_loot(data.LootID);
 			WorldObject world_object = loot == null ? null : create(loot, SpawnSource.Normal);
 			if (world_object != null)
 			{
-				world_object.apply_data(new WorldObjectSaveData(loot.UniqueID, load_vector(key + "Position"), load_vector(key + "Rotation"), SaveSystem.get_int(key + "GrabsElapsed")));
+				world_object.apply_data(data);
 			}
 		}
 	}
@@ -158,18 +150,5 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
 		}
 		m_objects.Clear();
 		m_queue.Clear();
-		m_queue_sources.Clear();
-	}
-
-	private static void save_vector(string key, Vector3 value)
-	{
-		SaveSystem.set_float(key + "X", value.x);
-		SaveSystem.set_float(key + "Y", value.y);
-		SaveSystem.set_float(key + "Z", value.z);
-	}
-
-	private static Vector3 load_vector(string key)
-	{
-		return new Vector3(SaveSystem.get_float(key + "X"), SaveSystem.get_float(key + "Y"), SaveSystem.get_float(key + "Z"));
 	}
 }

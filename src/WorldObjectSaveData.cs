@@ -36,4 +36,29 @@ public class WorldObjectSaveData
 	public Vector3 Position { get { return m_position; } }
 	public Vector3 Rotation { get { return m_rotation; } }
 	public int GrabsElapsed { get { return m_grabs_elapsed; } }
+
+	public void save(string save_key)
+	{
+		SaveSystem.set_string(save_key + "LootID", m_loot_id);
+		save_vector(save_key + "Position", m_position);
+		save_vector(save_key + "Rotation", m_rotation);
+		SaveSystem.set_int(save_key + "GrabsElapsed", m_grabs_elapsed);
+	}
+
+	public static WorldObjectSaveData load(string save_key)
+	{
+		return new WorldObjectSaveData(SaveSystem.get_string(save_key + "LootID"), load_vector(save_key + "Position"), load_vector(save_key + "Rotation"), SaveSystem.get_int(save_key + "GrabsElapsed"));
+	}
+
+	private static void save_vector(string key, Vector3 value)
+	{
+		SaveSystem.set_float(key + "X", value.x);
+		SaveSystem.set_float(key + "Y", value.y);
+		SaveSystem.set_float(key + "Z", value.z);
+	}
+
+	private static Vector3 load_vector(string key)
+	{
+		return new Vector3(SaveSystem.get_float(key + "X"), SaveSystem.get_float(key + "Y"), SaveSystem.get_float(key + "Z"));
+	}
 }
