@@ -1,5 +1,4 @@
 // Part of the stand-in for the Unity engine: Component, Behaviour, MonoBehaviour, ScriptableObject.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -15,13 +14,11 @@ namespace UnityEngine
 		// Unity 4's shortcut.
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 
-		public Component GetComponent(Type type) => m_game_object.GetComponent(type);
 		public T GetComponent<T>() => m_game_object.GetComponent<T>();
 		public T[] GetComponents<T>() => m_game_object.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_game_object.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_game_object.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName) => m_game_object.SendMessage(methodName, null);
-		public void SendMessage(string methodName, object value) => m_game_object.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -44,22 +41,11 @@ namespace UnityEngine
 		internal bool m_started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.start(this, routine);
-		public void StopCoroutine(Coroutine routine) { if (routine is not null) Coroutines.stop(this, routine); }
-		public void StopCoroutine(IEnumerator routine) { if (routine is not null) Coroutines.stop(this, routine); }
-		public void StopAllCoroutines() => Coroutines.stop(this, null);
+		public void StopAllCoroutines() => Coroutines.stop(this);
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-			so.wake();
-			return so;
-		}
-
 		internal void wake()
 		{
 			EngineHost.send(this, "Awake");

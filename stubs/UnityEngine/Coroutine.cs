@@ -17,7 +17,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
-		internal IEnumerator m_routine;
 		// Nested enumerators, innermost last.
 		internal readonly List<IEnumerator> m_stack = new List<IEnumerator>();
 		internal object m_wait;
@@ -43,7 +42,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_owner = owner, m_routine = routine };
+			Coroutine co = new Coroutine { m_owner = owner };
 			co.m_stack.Add(routine);
 			s_running.Add(co);
 			advance(co);
@@ -112,7 +111,7 @@ namespace UnityEngine
 				case WaitForSeconds w:
 					return Time.s_frame_count > co.m_wait_frame && Time.s_time - co.m_wait_time >= w.m_seconds - 1e-5;
 				case Coroutine inner:
-					// One stopped by StopCoroutine never releases its waiters, as in Unity.
+					// A stopped one never releases its waiters, as in Unity.
 					return inner.m_done && !inner.m_stopped;
 				case WWW www:
 					return www.isDone;
@@ -140,11 +139,11 @@ namespace UnityEngine
 			s_running.Remove(co);
 		}
 
-		// Stops the owner's coroutine given by handle or enumerator, or all of them for null.
-		internal static void stop(MonoBehaviour owner, object which)
+		// Stops all of the owner's coroutines.
+		internal static void stop(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_running.ToArray())
-				if (ReferenceEquals(co.m_owner, owner) && (which is null || ReferenceEquals(co, which) || ReferenceEquals(co.m_routine, which)))
+				if (ReferenceEquals(co.m_owner, owner))
 					end(co);
 		}
 

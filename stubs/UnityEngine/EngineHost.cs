@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -24,10 +23,6 @@ namespace UnityEngine
 
 		// Where Debug writes; null silences it.
 		public static TextWriter log { get; set; } = Console.Error;
-		// What Debug.isDebugBuild answers.
-		public static bool debug_build { get; set; }
-		// Exceptions from game messages and coroutines are logged, as Unity does; set this to throw them.
-		public static bool rethrow_exceptions { get; set; }
 		public static readonly List<AndroidJavaCall> android_calls = new List<AndroidJavaCall>();
 
 		public static void step(float delta_time)
@@ -42,7 +37,7 @@ namespace UnityEngine
 			start_all();
 			float fixed_step = Time.s_fixed_delta_time;
 			s_fixed_time_left += delta_time;
-			while (fixed_step > 0f && s_fixed_time_left >= fixed_step - 1e-6)
+			while (s_fixed_time_left >= fixed_step - 1e-6)
 			{
 				s_fixed_time_left -= fixed_step;
 				Time.s_delta_time = fixed_step;
@@ -155,7 +150,6 @@ namespace UnityEngine
 			Time.s_time = 0;
 			Time.s_delta_time = 0f;
 			Time.s_frame_count = 0;
-			Time.s_fixed_delta_time = 0.02f;
 			Time.s_real.Restart();
 			Time.s_slept = 0;
 			s_fixed_time_left = 0;
@@ -164,12 +158,8 @@ namespace UnityEngine
 			android_calls.Clear();
 		}
 
-		internal static void report(Exception e)
-		{
-			Debug.LogException(e);
-			if (rethrow_exceptions)
-				ExceptionDispatchInfo.Capture(e).Throw();
-		}
+		// Exceptions from game messages and coroutines are logged, as Unity does.
+		internal static void report(Exception e) => Debug.LogException(e);
 
 		internal static void register(GameObject go) { s_objects.Add(go); }
 
@@ -314,7 +304,7 @@ namespace UnityEngine
 				else
 					refresh(c);
 				if (!active && c is MonoBehaviour mb)
-					Coroutines.stop(mb, null);
+					Coroutines.stop(mb);
 			}
 			foreach (Transform child in go.transform.m_children.ToArray())
 				refresh_tree(child.gameObject);
@@ -386,7 +376,7 @@ namespace UnityEngine
 				send(b, "OnDisable");
 			}
 			if (c is MonoBehaviour mb)
-				Coroutines.stop(mb, null);
+				Coroutines.stop(mb);
 			if (c.m_awoken)
 				send(c, "OnDestroy");
 			c.m_destroyed = true;
@@ -398,7 +388,7 @@ namespace UnityEngine
 
 		// Pairs of live colliders, one at least a trigger, on different objects, whose boxes touch.
 		// Enter and exit go to every script of both objects (disabled ones too, as in Unity). A
-		// collider that is destroyed, disabled or deactivated leaves without an exit, as in Unity.
+		// collider that is destroyed or deactivated leaves without an exit, as in Unity.
 		static void check_triggers()
 		{
 			List<Collider> colliders = live<Collider>().FindAll(c => c.is_live);
@@ -437,7 +427,7 @@ namespace UnityEngine
 	// Instantiate: copies a GameObject hierarchy, or a single asset.
 	internal static class Cloner
 	{
-		internal static Object instantiate(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		internal static Object instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original is null || original.m_destroyed)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -463,8 +453,6 @@ namespace UnityEngine
 				if (from is Behaviour b)
 					((Behaviour)to).m_enabled = b.m_enabled;
 			}
-			if (parent is not null)
-				root.transform.SetParent(parent, false);
 			if (position.HasValue)
 			{
 				root.transform.position = position.Value;
@@ -483,7 +471,6 @@ namespace UnityEngine
 			map[source.transform] = copy.transform;
 			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localRotation = source.transform.localRotation;
-			copy.transform.localScale = source.transform.localScale;
 			foreach (Component c in source.m_components)
 				if (c is not Transform)
 				{

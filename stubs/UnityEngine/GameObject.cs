@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal bool m_prefab;
 		int m_layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -21,14 +19,7 @@ namespace UnityEngine
 			attach(typeof(Transform));
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-				AddComponent(type);
-		}
-
 		public Transform transform => (Transform)m_components[0];
-		public GameObject gameObject => this;
 		public int layer { get => m_layer; set => m_layer = value; }
 		public bool activeSelf => m_active;
 		public bool activeInHierarchy => m_active && (transform.m_parent is null || transform.m_parent.gameObject.activeInHierarchy);
@@ -56,9 +47,11 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent need in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type type in new[] { need.m_Type0, need.m_Type1, need.m_Type2 })
-					if (type != null && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) && GetComponent(type) is null)
-						AddComponent(type);
+			{
+				Type type = need.m_Type0;
+				if (type != null && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) && GetComponent(type) is null)
+					AddComponent(type);
+			}
 			Component c = attach(componentType);
 			EngineHost.awaken(new[] { c });
 			return c;
@@ -101,8 +94,6 @@ namespace UnityEngine
 					child.gameObject.collect(true, include_inactive, into);
 			return into;
 		}
-
-		public void SendMessage(string methodName) => SendMessage(methodName, null);
 
 		// Reaches every script on an active object, enabled or not; a message nobody takes is an error.
 		public void SendMessage(string methodName, object value)

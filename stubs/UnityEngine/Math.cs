@@ -4,39 +4,13 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public struct Vector2 : IEquatable<Vector2>
+	public struct Vector2
 	{
 		public float x, y;
 
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-		public static Vector2 zero => new Vector2(0f, 0f);
-		public static Vector2 one => new Vector2(1f, 1f);
-		public static Vector2 up => new Vector2(0f, 1f);
-		public static Vector2 right => new Vector2(1f, 0f);
-
-		public float sqrMagnitude => x * x + y * y;
-		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-
-		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-		// Like Unity, equality is approximate.
-		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
-		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
-		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-		public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
-		public override bool Equals(object other) => other is Vector2 v && Equals(v);
-		public override int GetHashCode() => HashCode.Combine(x, y);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 	}
 
 	public struct Vector3 : IEquatable<Vector3>
@@ -48,32 +22,19 @@ namespace UnityEngine
 
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
-		public static Vector3 up => new Vector3(0f, 1f, 0f);
-		public static Vector3 right => new Vector3(1f, 0f, 0f);
 		public static Vector3 forward => new Vector3(0f, 0f, 1f);
 
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
-
-		public float this[int index]
-		{
-			get => index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException("Invalid Vector3 index!");
-			set { if (index == 0) x = value; else if (index == 1) y = value; else if (index == 2) z = value; else throw new IndexOutOfRangeException("Invalid Vector3 index!"); }
-		}
+		public float this[int index] => index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException("Invalid Vector3 index!");
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
 		public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
 		public override bool Equals(object other) => other is Vector3 v && Equals(v);
@@ -133,9 +94,6 @@ namespace UnityEngine
 			a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
 			a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 
-		public static bool operator ==(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
 		public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
 		public override bool Equals(object other) => other is Quaternion q && Equals(q);
 		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
@@ -148,15 +106,9 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 
-		public Vector3 extents { get => size * 0.5f; set => size = value * 2f; }
+		public Vector3 extents => size * 0.5f;
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
 
 		// Touching boxes count as intersecting.
 		public bool Intersects(Bounds other)
@@ -164,8 +116,6 @@ namespace UnityEngine
 			Vector3 a = min, b = max, c = other.min, d = other.max;
 			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
 		}
-
-		public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
 
 		// Slab test. The distance is negative when the ray starts inside the box.
 		public bool IntersectRay(Ray ray, out float distance)
@@ -203,25 +153,21 @@ namespace UnityEngine
 
 		public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
 
-		public Vector3 origin { get => m_origin; set => m_origin = value; }
-		public Vector3 direction { get => m_direction; set => m_direction = value.normalized; }
+		public Vector3 origin => m_origin;
+		public Vector3 direction => m_direction;
 		public Vector3 GetPoint(float distance) => m_origin + m_direction * distance;
 		public override string ToString() => "Origin: " + m_origin + ", Dir: " + m_direction;
 	}
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
 		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int value) => Math.Abs(value);
 		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		// Halves round to even, as in Unity.
-		public static int RoundToInt(float f) => (int)Math.Round(f);
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => Clamp(value, 0f, 1f);
@@ -231,7 +177,6 @@ namespace UnityEngine
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 	}
 
 	public static class Random

@@ -19,14 +19,9 @@ namespace UnityEngine
 			set { if (this is Component c && c.m_game_object is not null) c.m_game_object.name = value; else m_name = value; }
 		}
 
-		public int GetInstanceID() => m_id;
-
-		public static Object Instantiate(Object original) => Cloner.instantiate(original, null, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.instantiate(original, null, null, parent);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.instantiate(original, position, rotation, null);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.instantiate(original, null, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.instantiate(original, null, null, parent);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.instantiate(original, position, rotation, null);
+		public static Object Instantiate(Object original) => Cloner.instantiate(original, null, null);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.instantiate(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.instantiate(original, position, rotation);
 
 		// The object goes at the end of the frame, or once the delay has passed.
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -36,7 +31,6 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object FindObjectOfType(Type type) => EngineHost.find_object(type);
-		public static T FindObjectOfType<T>() where T : Object => (T)EngineHost.find_object(typeof(T));
 
 		// A destroyed object equals null, as in Unity.
 		public static bool operator ==(Object a, Object b)
@@ -66,10 +60,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 }

@@ -2,22 +2,18 @@
 // cameras. There is no simulation; trigger overlaps are checked by EngineHost at each fixed step.
 namespace UnityEngine
 {
-	// A box: center is relative to the object's position, size is the full size.
+	// A box around the object's position; size is the full size.
 	public class Collider : Component
 	{
-		bool m_enabled = true;
 		bool m_is_trigger;
-		Vector3 m_center;
 		Vector3 m_size = Vector3.one;
 
-		public bool enabled { get => m_enabled; set => m_enabled = value; }
 		public bool isTrigger { get => m_is_trigger; set => m_is_trigger = value; }
-		public Vector3 center { get => m_center; set => m_center = value; }
 		public Vector3 size { get => m_size; set => m_size = value; }
-		public Bounds bounds => new Bounds(transform.position + m_center, m_size);
+		public Bounds bounds => new Bounds(transform.position, m_size);
 
-		// Enabled, on an active scene object.
-		internal bool is_live => m_enabled && !m_destroyed && !m_game_object.m_prefab && m_game_object.activeInHierarchy;
+		// Not destroyed, on an active scene object.
+		internal bool is_live => !m_destroyed && !m_game_object.m_prefab && m_game_object.activeInHierarchy;
 	}
 
 	public class Rigidbody : Component
@@ -28,9 +24,9 @@ namespace UnityEngine
 		float m_drag;
 
 		public Vector3 velocity { get => m_velocity; set => m_velocity = value; }
-		public Vector3 centerOfMass { get => m_center_of_mass; set => m_center_of_mass = value; }
+		public Vector3 centerOfMass { set => m_center_of_mass = value; }
 		public bool isKinematic { get => m_is_kinematic; set => m_is_kinematic = value; }
-		public float drag { get => m_drag; set => m_drag = value; }
+		public float drag { set => m_drag = value; }
 	}
 
 	public struct RaycastHit
@@ -38,27 +34,24 @@ namespace UnityEngine
 		internal Collider m_collider;
 
 		public Collider collider => m_collider;
-		public Transform transform => m_collider is null ? null : m_collider.transform;
 		public Vector3 point { get; set; }
-		public float distance { get; set; }
 	}
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = ~0;
 
 		// Nearest collider box the ray enters within maxDistance; a ray starting inside a box ignores it.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = default;
 			float best = float.PositiveInfinity;
-			foreach (Component c in EngineHost.s_components.ToArray())
-				if (c is Collider collider && collider.is_live && (layerMask & (1 << collider.gameObject.layer)) != 0
+			foreach (Collider collider in EngineHost.live<Collider>())
+				if (collider.is_live && (layerMask & (1 << collider.gameObject.layer)) != 0
 					&& collider.bounds.IntersectRay(ray, out float distance) && distance >= 0f && distance <= maxDistance && distance < best)
 				{
 					best = distance;
-					hitInfo = new RaycastHit { m_collider = collider, point = ray.GetPoint(distance), distance = distance };
+					hitInfo = new RaycastHit { m_collider = collider, point = ray.GetPoint(distance) };
 				}
 			return hitInfo.m_collider is not null;
 		}

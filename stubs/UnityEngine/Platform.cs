@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine.SocialPlatforms;
@@ -21,12 +20,8 @@ namespace UnityEngine
 		string m_error;
 		volatile bool m_done;
 
-		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			HttpRequestMessage request;
 			try
 			{
@@ -52,12 +47,10 @@ namespace UnityEngine
 			Task.Run(() => fetch(request));
 		}
 
-		public string url { get; }
 		public bool isDone => m_done;
 		// Null on success, else "404 Not Found" or the failure's message.
 		public string error => m_done ? m_error : null;
 		public byte[] bytes => m_done ? m_bytes : new byte[0];
-		public string text => Encoding.UTF8.GetString(bytes);
 
 		async Task fetch(HttpRequestMessage request)
 		{
@@ -97,25 +90,22 @@ namespace UnityEngine
 			record("<init>", args);
 		}
 
-		protected AndroidJavaObject(string className, bool record_creation)
+		// Not recorded: a class, or an object a call returned.
+		protected AndroidJavaObject(string className)
 		{
 			m_class_name = className;
-			if (record_creation)
-				record("<init>", new object[0]);
 		}
 
 		public void Call(string methodName, params object[] args) => record(methodName, args);
-		public T Call<T>(string methodName, params object[] args) => result<T>(methodName, args);
 		public void CallStatic(string methodName, params object[] args) => record(methodName, args);
 		public T CallStatic<T>(string methodName, params object[] args) => result<T>(methodName, args);
-		public T GetStatic<T>(string fieldName) => result<T>(fieldName, new object[0]);
 		public void Dispose() { }
 
 		T result<T>(string name, object[] args)
 		{
 			record(name, args);
 			if (typeof(T) == typeof(AndroidJavaObject))
-				return (T)(object)new AndroidJavaObject(m_class_name + "." + name + "()", false);
+				return (T)(object)new AndroidJavaObject(m_class_name + "." + name + "()");
 			return default;
 		}
 
@@ -129,7 +119,7 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className, false) { }
+		public AndroidJavaClass(string className) : base(className) { }
 	}
 
 	// The engine's local platform until the sign-in plug-in sets another: it has no accounts, so a
@@ -140,29 +130,18 @@ namespace UnityEngine
 		{
 			public ILocalUser localUser => this;
 			public void Authenticate(Action<bool> callback) => callback(false);
-			public bool authenticated => false;
-			public string userName => string.Empty;
-			public string id => string.Empty;
 		}
 
 		internal static readonly ISocialPlatform s_local = new LocalPlatform();
 		public static ISocialPlatform Active { get; set; } = s_local;
-		public static ILocalUser localUser => Active.localUser;
 	}
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
-		bool authenticated { get; }
 	}
 
 	public interface ISocialPlatform

@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		internal static double s_time;
 		internal static float s_delta_time;
-		internal static float s_fixed_delta_time = 0.02f;
+		internal static readonly float s_fixed_delta_time = 0.02f;
 		internal static int s_frame_count;
 		internal static Stopwatch s_real = Stopwatch.StartNew();
 		// Time the device spent away (EngineHost.sleep).
@@ -18,20 +18,16 @@ namespace UnityEngine
 
 		public static float time => (float)s_time;
 		public static float deltaTime => s_delta_time;
-		public static float fixedDeltaTime { get => s_fixed_delta_time; set => s_fixed_delta_time = value; }
+		public static float fixedDeltaTime => s_fixed_delta_time;
 		public static float realtimeSinceStartup => (float)(s_real.Elapsed.TotalSeconds + s_slept);
 		public static int frameCount => s_frame_count;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began = 0, Ended = 3 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -41,7 +37,6 @@ namespace UnityEngine
 		internal static Touch[] s_touches = new Touch[0];
 
 		public static int touchCount => s_touches.Length;
-		public static Touch[] touches => (Touch[])s_touches.Clone();
 		public static Touch GetTouch(int index) => s_touches[index];
 	}
 
@@ -56,14 +51,8 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
 	}
 
 	public static class Application
@@ -92,16 +81,12 @@ namespace UnityEngine
 	{
 		static readonly object s_lock = new object();
 
-		public static bool isDebugBuild => EngineHost.debug_build;
+		public static bool isDebugBuild => false;
 
 		public static void Log(object message) => write("Log", message);
-		public static void Log(object message, Object context) => write("Log", message);
 		public static void LogWarning(object message) => write("Warning", message);
-		public static void LogWarning(object message, Object context) => write("Warning", message);
 		public static void LogError(object message) => write("Error", message);
-		public static void LogError(object message, Object context) => write("Error", message);
 		public static void LogException(Exception exception) => write("Exception", exception);
-		public static void LogException(Exception exception, Object context) => write("Exception", exception);
 
 		static void write(string level, object message)
 		{

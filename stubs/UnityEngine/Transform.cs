@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine: Transform. World position is the sum of local positions
-// up the parent chain; rotation and scale never move anything.
+// up the parent chain; rotation never moves anything.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,13 +10,11 @@ namespace UnityEngine
 	{
 		Vector3 m_local_position;
 		Quaternion m_local_rotation = Quaternion.identity;
-		Vector3 m_local_scale = Vector3.one;
 		[NonSerialized] internal Transform m_parent;
 		[NonSerialized] internal List<Transform> m_children = new List<Transform>();
 
 		public Vector3 localPosition { get => m_local_position; set => m_local_position = value; }
 		public Quaternion localRotation { get => m_local_rotation; set => m_local_rotation = value; }
-		public Vector3 localScale { get => m_local_scale; set => m_local_scale = value; }
 
 		public Vector3 position
 		{
@@ -31,12 +29,8 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get => m_parent; set => SetParent(value, true); }
-		public int childCount => m_children.Count;
-		public Transform GetChild(int index) => m_children[index];
 		// Iterates over a snapshot, so children may be moved while looping.
 		public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
-
-		public void SetParent(Transform parent) => SetParent(parent, true);
 
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{

@@ -59,9 +59,9 @@ public static class GoogleIAB
 			return;
 		}
 
-		string order_id = "GPA." + Guid.NewGuid().ToString("N");
-		Owned.Add(make_purchase(sku, order_id, "token." + order_id + "." + sku, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
-		GoogleIABManager.purchase_succeeded(Owned[Owned.Count - 1]);
+		GooglePurchase purchase = make_purchase(sku);
+		Owned.Add(purchase);
+		GoogleIABManager.purchase_succeeded(purchase);
 	}
 
 	public static void consumeProduct(string sku)
@@ -76,8 +76,11 @@ public static class GoogleIAB
 		GoogleIABManager.consume_succeeded(purchase);
 	}
 
-	private static GooglePurchase make_purchase(string sku, string order_id, string token, long time)
+	private static GooglePurchase make_purchase(string sku)
 	{
+		string order_id = "GPA." + Guid.NewGuid().ToString("N");
+		string token = "token." + order_id + "." + sku;
+		long time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 		return new GooglePurchase
 		{
 			productId = sku, orderId = order_id, purchaseToken = token, purchaseTime = time, packageName = string.Empty,

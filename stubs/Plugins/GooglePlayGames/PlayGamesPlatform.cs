@@ -111,21 +111,6 @@ namespace GooglePlayGames
 			m_platform = platform;
 		}
 
-		public string userName
-		{
-			get { return m_platform.SignedInAccount; }
-		}
-
-		public string id
-		{
-			get { return m_platform.SignedInAccount; }
-		}
-
-		public bool authenticated
-		{
-			get { return m_platform.IsAuthenticated(); }
-		}
-
 		public void Authenticate(Action<bool> callback)
 		{
 			m_platform.Authenticate(callback);

@@ -116,10 +116,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			return Path.Combine(string.IsNullOrEmpty(root) ? Path.Combine(Application.persistentDataPath, "PlayGamesSavedGames") : root, account);
 		}
 
-		private static SavedGameMetadata read_metadata(string account, string filename)
+		private static SavedGameMetadata read_metadata(string account, string filename, out bool stored)
 		{
 			string path = Path.Combine(folder(account), filename + ".meta");
-			string[] lines = File.Exists(path) ? File.ReadAllLines(path) : new string[] { "0", "0", "" };
+			stored = File.Exists(path);
+			string[] lines = stored ? File.ReadAllLines(path) : new string[] { "0", "0", "" };
 			return new SavedGameMetadata
 			{
 				Filename = filename, Account = account, Commits = int.Parse(lines[0], CultureInfo.InvariantCulture),
@@ -167,8 +168,8 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			SavedGameMetadata metadata = null;
 			if (status == SavedGameRequestStatus.Success)
 			{
-				metadata = read_metadata(user, filename);
-				if (!File.Exists(Path.Combine(folder(user), filename + ".meta")))
+				metadata = read_metadata(user, filename, out bool stored);
+				if (!stored)
 				{
 					write(metadata, null);
 				}
@@ -196,7 +197,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 				return;
 			}
 			SavedGameMetadata opened = (SavedGameMetadata)metadata;
-			SavedGameMetadata committed = read_metadata(user, opened.Filename);
+			SavedGameMetadata committed = read_metadata(user, opened.Filename, out _);
 			TimeSpan played = updateForMetadata.UpdatedPlayedTime ?? opened.TotalTimePlayed;
 			opened.IsOpen = false;
 			// Another commit since this open is a conflict: the copy played longest is kept.
@@ -222,7 +223,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			string[] shown = (user != null && Directory.Exists(folder(user)) ? Directory.GetFiles(folder(user), "*.meta") : new string[0])
 				.OrderByDescending(File.GetLastWriteTimeUtc).Take((int)maxDisplayedSavedGames).Select(Path.GetFileNameWithoutExtension).ToArray();
 			SelectUIStatus status = user == null ? SelectUIStatus.AuthenticationError : shown.Length == 0 ? SelectUIStatus.UserClosedUI : SelectUIStatus.SavedGameSelected;
-			ISavedGameMetadata selected = shown.Length == 0 ? null : read_metadata(user, shown[0]);
+			ISavedGameMetadata selected = shown.Length == 0 ? null : read_metadata(user, shown[0], out _);
 			answer(title + " [" + string.Join(", ", shown) + "]", status.ToString(), () => callback(status, selected));
 		}
 	}
