@@ -14,8 +14,6 @@ public static partial class Scene
 	public const int ASSISTANCE_GRAB_THRESHOLD = 3;
 	public const int ASSISTANCE_SPAWN_MAX = 2;
 
-	public static MissionManager Missions;
-
 	static PlayerResourceChangeData skip_cost(int premium)
 	{
 		return new PlayerResourceChangeData(PlayerResourceType.CurrencyPremium, premium);
@@ -77,7 +75,7 @@ public static partial class Scene
 		make<ObjectiveGeneratorAnyClawComponent>("AnyClaw", r, "m_generator", objective_generator<ObjectiveGeneratorAnyClaw>("any_claw", 4, 1f, "m_scaling_data", scaling_objective(0f)));
 		reward_scaling(r, "repeatable_coins", PlayerResourceType.CurrencyPrimary, 10f, 5f);
 
-		Missions = set(root.AddComponent<MissionManager>(), "m_slots", new List<MissionSlot> { set(new MissionSlot(), "m_unlock_level", 1), set(new MissionSlot(), "m_unlock_level", MISSION_SLOT_2_UNLOCK_LEVEL) },
+		set(root.AddComponent<MissionManager>(), "m_slots", new List<MissionSlot> { set(new MissionSlot(), "m_unlock_level", 1), set(new MissionSlot(), "m_unlock_level", MISSION_SLOT_2_UNLOCK_LEVEL) },
 			"m_priority_repeatable_mission_generator", priority, "m_repeatable_mission_generator", repeatable);
 	}
 

@@ -22,16 +22,12 @@ public static partial class Scene
 			return;
 		}
 		s_ntp_started = true;
-		for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+		string script = repo_file("stubs", "Ntp", "start.sh");
+		if (script != null)
 		{
-			string script = Path.Combine(dir.FullName, "stubs", "Ntp", "start.sh");
-			if (File.Exists(script))
+			using (Process process = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\"") { UseShellExecute = false }))
 			{
-				using (Process process = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\"") { UseShellExecute = false }))
-				{
-					process.WaitForExit();
-				}
-				return;
+				process.WaitForExit();
 			}
 		}
 	}

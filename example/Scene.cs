@@ -17,10 +17,8 @@ public static partial class Scene
 		build_missions();
 		build_login();
 		build_network();
-		build_cloud();
 		build_iap();
 		build_ads();
-		build_ui();
 		GameObject main = new GameObject("Main");
 		main.AddComponent<Main>();
 		EngineHost.end_scene();
@@ -33,13 +31,9 @@ public static partial class Scene
 		add_loot_commands(commands);
 		add_capsules_commands(commands);
 		add_missions_commands(commands);
-		add_login_commands(commands);
 		add_network_commands(commands);
 		add_cloud_commands(commands);
 		add_iap_commands(commands);
-		add_ads_commands(commands);
-		add_platform_commands(commands);
-		add_ui_commands(commands);
 		return commands;
 	}
 
@@ -52,9 +46,7 @@ public static partial class Scene
 		print_network_state(w);
 		print_cloud_state(w);
 		print_iap_state(w);
-		print_ads_state(w);
 		print_platform_state(w);
-		print_ui_state(w);
 	}
 
 	static partial void build_platform();
@@ -63,20 +55,14 @@ public static partial class Scene
 	static partial void build_missions();
 	static partial void build_login();
 	static partial void build_network();
-	static partial void build_cloud();
 	static partial void build_iap();
 	static partial void build_ads();
-	static partial void build_ui();
 	static partial void add_loot_commands(Dictionary<string, Action<string[]>> commands);
 	static partial void add_capsules_commands(Dictionary<string, Action<string[]>> commands);
 	static partial void add_missions_commands(Dictionary<string, Action<string[]>> commands);
-	static partial void add_login_commands(Dictionary<string, Action<string[]>> commands);
 	static partial void add_network_commands(Dictionary<string, Action<string[]>> commands);
 	static partial void add_cloud_commands(Dictionary<string, Action<string[]>> commands);
 	static partial void add_iap_commands(Dictionary<string, Action<string[]>> commands);
-	static partial void add_ads_commands(Dictionary<string, Action<string[]>> commands);
-	static partial void add_platform_commands(Dictionary<string, Action<string[]>> commands);
-	static partial void add_ui_commands(Dictionary<string, Action<string[]>> commands);
 	static partial void print_loot_state(TextWriter w);
 	static partial void print_capsules_state(TextWriter w);
 	static partial void print_missions_state(TextWriter w);
@@ -84,9 +70,7 @@ public static partial class Scene
 	static partial void print_network_state(TextWriter w);
 	static partial void print_cloud_state(TextWriter w);
 	static partial void print_iap_state(TextWriter w);
-	static partial void print_ads_state(TextWriter w);
 	static partial void print_platform_state(TextWriter w);
-	static partial void print_ui_state(TextWriter w);
 
 	/// <summary>
 	/// A new object with component T, its fields set from name/value pairs.
@@ -108,5 +92,22 @@ public static partial class Scene
 			Inspector.set(target, (string)fields[i], fields[i + 1]);
 		}
 		return target;
+	}
+
+	/// <summary>
+	/// The full path of a file of the repository (e.g. "stubs", "Ntp", "start.sh"), found in the
+	/// nearest folder above the program's own that holds it; null if none does.
+	/// </summary>
+	public static string repo_file(params string[] parts)
+	{
+		for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+		{
+			string path = Path.Combine(dir.FullName, Path.Combine(parts));
+			if (File.Exists(path))
+			{
+				return path;
+			}
+		}
+		return null;
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -13,14 +12,6 @@ using Assert = Xunit.Assert;
 public class AdsTests
 {
 	static AdWrapperManager Ads { get { return MonoBehaviourSingleton<AdWrapperManager>.Instance; } }
-
-	// Debug output from now on; the start's own output is silenced by the harness.
-	static StringWriter capture_log()
-	{
-		StringWriter log = new StringWriter();
-		EngineHost.log = log;
-		return log;
-	}
 
 	// The placeholders' lines with the given prefix (e.g. "DefaultBannerWrapper: init "), prefix cut off.
 	static List<string> lines(StringWriter log, string prefix)
@@ -41,7 +32,7 @@ public class AdsTests
 		// The asset's table holds every partner's IDs: each ad kind of each partner starts, and
 		// quitting stops the two banners and three interstitials.
 		Harness.start();
-		StringWriter log = capture_log();
+		StringWriter log = Harness.capture_log();
 		Ads.on_setup();
 		List<string> expected = new List<string> { AppIDs.MoPubBannerID, AppIDs.MoPubInterstitialID, AppIDs.MoPubIncentivizedID,
 			AppIDs.InMobiBannerID, AppIDs.InMobiInterstitialID, AppIDs.PlayhavenSecret + " " + AppIDs.PlayhavenID };
@@ -53,7 +44,7 @@ public class AdsTests
 
 		// A platform the asset holds no IDs for: nothing starts, and quitting stops nothing.
 		Harness.start();
-		log = capture_log();
+		log = Harness.capture_log();
 		Inspector.set(AppIDs.Instance, "m_platform_name", "NoAdsPlatform");
 		Ads.on_setup();
 		EngineHost.quit();
@@ -66,7 +57,7 @@ public class AdsTests
 	public void mopub_picks_the_placement_interstitial_id_when_the_asset_has_one()
 	{
 		Harness.start();
-		StringWriter log = capture_log();
+		StringWriter log = Harness.capture_log();
 		string placement_id = AppIDs.get_string_id("mopub_interstitial_id_GameStart");
 		Assert.NotEqual(AppIDs.MoPubInterstitialID, placement_id);
 		Ads.cache_interstitial("GameStart");
@@ -90,11 +81,7 @@ public class AdsTests
 			Environment.SetEnvironmentVariable("NTP_SERVER", null);
 		}
 		Harness.start();
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!NetworkStateManager.isConnected && clock.Elapsed.TotalSeconds < 3)
-		{
-			Scene.run_real_time(0.02);
-		}
+		Harness.run_until(() => NetworkStateManager.isConnected, 3);
 		Assert.True(Ads.enable_banner(30, AdSystemBannerPosition.Bottom, null));
 	}
 

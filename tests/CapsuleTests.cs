@@ -8,16 +8,6 @@ using Assert = Xunit.Assert;
 [Collection("engine")]
 public class CapsuleTests
 {
-	static void drop(string loot_id)
-	{
-		Scene.drop_into_bin(MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn(GameHelperPC2.get_loot(loot_id), SpawnSource.Normal, true));
-	}
-
-	static int amount(PlayerResourceType resource_type)
-	{
-		return MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(resource_type);
-	}
-
 	[Fact]
 	public void each_capsule_kind_dropped_into_the_bin_grants_what_it_holds()
 	{
@@ -27,20 +17,20 @@ public class CapsuleTests
 		Boost.on_boost_deactivated_event += boost => heard.Add("off " + boost.BoostType);
 		ClawInventory.on_claw_added_event += (claw, type) => heard.Add("claw " + claw.Name + " " + type);
 
-		int coins = amount(PlayerResourceType.CurrencyPrimary);
-		drop("capsule_coins");
-		Assert.InRange(amount(PlayerResourceType.CurrencyPrimary) - coins, 5, 15);
+		int coins = Harness.amount(PlayerResourceType.CurrencyPrimary);
+		Harness.drop("capsule_coins");
+		Assert.InRange(Harness.amount(PlayerResourceType.CurrencyPrimary) - coins, 5, 15);
 
-		drop("capsule_magnet");
+		Harness.drop("capsule_magnet");
 		Assert.Equal(new List<Boost> { MonoBehaviourSingleton<BoostManager>.Instance.get_boost(BoostType.MagnetClaw) }, MonoBehaviourSingleton<BoostManager>.Instance.get_active_boosts());
 		Harness.seconds(Scene.MAGNET_BOOST_SECONDS - 1f);
 		Assert.Single(MonoBehaviourSingleton<BoostManager>.Instance.get_active_boosts());
 		Harness.seconds(1.5f);
 		Assert.Empty(MonoBehaviourSingleton<BoostManager>.Instance.get_active_boosts());
 
-		drop("capsule_claw");
-		drop("capsule_golden_claw");
-		drop("capsule_mystery");
+		Harness.drop("capsule_claw");
+		Harness.drop("capsule_golden_claw");
+		Harness.drop("capsule_mystery");
 		Assert.Single(Scene.MysteryCapsule.Rewards);
 		Assert.Equal(new List<string> { "on MagnetClaw Capsule " + Scene.MAGNET_BOOST_SECONDS, "off MagnetClaw", "claw Claw 1 ClawGrab", "claw Golden Claw ClawGrab" }, heard);
 
@@ -54,18 +44,18 @@ public class CapsuleTests
 	public void claiming_a_mystery_offer_pays_it_and_lowers_the_declines_declining_raises_them()
 	{
 		Harness.start();
-		drop("capsule_mystery");
+		Harness.drop("capsule_mystery");
 		Scene.MysteryCapsule.decline();
-		drop("capsule_mystery");
+		Harness.drop("capsule_mystery");
 		Scene.MysteryCapsule.decline();
 		Assert.Equal(2, LootCapsuleMysteryReward.NumDeclineVideo);
 
 		// The claw capsule is locked at level 1, so the offer is the premium resource.
-		drop("capsule_mystery");
+		Harness.drop("capsule_mystery");
 		RewardResource offer = (RewardResource)Scene.MysteryCapsule.Rewards[0];
-		int premium = amount(PlayerResourceType.CurrencyPremium);
+		int premium = Harness.amount(PlayerResourceType.CurrencyPremium);
 		Scene.MysteryCapsule.claim(offer);
-		Assert.Equal(premium + offer.Amount, amount(PlayerResourceType.CurrencyPremium));
+		Assert.Equal(premium + offer.Amount, Harness.amount(PlayerResourceType.CurrencyPremium));
 		Assert.Equal(1, LootCapsuleMysteryReward.NumDeclineVideo);
 		// The generator of the claimed reward (not one of an earlier offer) slides its utility down.
 		RewardGeneratorBase generator = Scene.MysteryCapsule.GetComponentsInChildren<RewardGeneratorResourceScalingComponent>()[0].Generator;
@@ -79,7 +69,7 @@ public class CapsuleTests
 		UnityEngine.Random.InitState(7);
 		for (int i = 0; i < 10; i++)
 		{
-			drop("capsule_mystery");
+			Harness.drop("capsule_mystery");
 			Assert.IsType<RewardResource>(Scene.MysteryCapsule.Rewards[0]);
 		}
 
@@ -88,7 +78,7 @@ public class CapsuleTests
 		RewardLoot claw = null;
 		for (int i = 0; i < 10 && claw == null; i++)
 		{
-			drop("capsule_mystery");
+			Harness.drop("capsule_mystery");
 			claw = Scene.MysteryCapsule.Rewards[0] as RewardLoot;
 		}
 		Assert.NotNull(claw);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -19,8 +20,6 @@ public class EngineCollection
 /// </summary>
 public static class Harness
 {
-	public const float FRAME_TIME = 1f / 30f;
-
 	public static string DataPath { get; private set; }
 
 	public static void start()
@@ -47,20 +46,66 @@ public static class Harness
 		EngineHost.log = null;
 		EngineHost.set_persistent_data_path(DataPath);
 		Scene.build();
-		EngineHost.step(FRAME_TIME);
+		EngineHost.step(Program.FRAME_TIME);
 	}
 
 	public static void frames(int count)
 	{
 		for (int i = 0; i < count; i++)
 		{
-			EngineHost.step(FRAME_TIME);
+			EngineHost.step(Program.FRAME_TIME);
 		}
 	}
 
 	public static void seconds(float seconds)
 	{
-		EngineHost.step_seconds(seconds, FRAME_TIME);
+		EngineHost.step_seconds(seconds, Program.FRAME_TIME);
+	}
+
+	/// <summary>
+	/// Frames at the wall clock's pace until the condition holds (true) or real_seconds pass (false).
+	/// </summary>
+	public static bool run_until(Func<bool> condition, double real_seconds = 5)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!condition())
+		{
+			if (clock.Elapsed.TotalSeconds > real_seconds)
+			{
+				return false;
+			}
+			Scene.run_real_time(0.02);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The claw's part: the loot is spawned into the machine, then dropped into the bin, count times.
+	/// </summary>
+	public static void drop(string loot_id, int count = 1)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Scene.drop_into_bin(MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn(GameHelperPC2.get_loot(loot_id), SpawnSource.Normal, true));
+		}
+	}
+
+	/// <summary>
+	/// The player's amount of the resource.
+	/// </summary>
+	public static int amount(PlayerResourceType resource_type)
+	{
+		return MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(resource_type);
+	}
+
+	/// <summary>
+	/// Debug output from now on, into the returned writer; the start's own output is silenced.
+	/// </summary>
+	public static StringWriter capture_log()
+	{
+		StringWriter log = new StringWriter();
+		EngineHost.log = log;
+		return log;
 	}
 
 	/// <summary>

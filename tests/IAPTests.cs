@@ -15,10 +15,7 @@ public sealed class ReceiptServerFixture : IDisposable
 
 	public ReceiptServerFixture()
 	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "stubs", "ReceiptServer", "receipt_server.py")))
-			dir = Path.GetDirectoryName(dir);
-		m_server = Process.Start(new ProcessStartInfo("python3", "-u " + Path.Combine(dir, "stubs", "ReceiptServer", "receipt_server.py"))
+		m_server = Process.Start(new ProcessStartInfo("python3", "-u " + Scene.repo_file("stubs", "ReceiptServer", "receipt_server.py"))
 			{ RedirectStandardOutput = true, UseShellExecute = false });
 		string port = m_server.StandardOutput.ReadLine();
 		new Thread(() => { string line; while ((line = m_server.StandardOutput.ReadLine()) != null) lock (Requests) Requests.Add(line); }) { IsBackground = true }.Start();
@@ -92,28 +89,19 @@ public class IAPTests : IClassFixture<ReceiptServerFixture>
 		Assert.Empty(paid_contents);
 		Assert.False(IAP.MadePurchaseEver);
 
-		StringWriter log = new StringWriter();
-		TextWriter old_log = EngineHost.log;
-		EngineHost.log = log;
-		try
-		{
-			GoogleIAB.set_purchases_paid(true);
-			ITransactionInfo paid = IAP.purchase(gems);
-			frames_until(() => paid.Status != TransactionResult.Ongoing && log.ToString().Contains("PurchaseCompleted"));
-			Harness.frames(3);
-			Assert.Equal(TransactionResult.Successful, paid.Status);
-			Assert.Equal(new[] { "CurrencyPremium 100" }, paid_contents);
-			Assert.True(IAP.MadePurchaseEver);
-			// The server refused the receipt: not valid, so the Cheater attribute path is taken.
-			Assert.Contains("\"Valid\":\"False\"", log.ToString());
-			Assert.Contains("\"ReturnCode\":\"Invalidated\"", log.ToString());
-			lock (m_server.Requests)
-				Assert.Contains(m_server.Requests, x => x.Contains("POST /store.php"));
-		}
-		finally
-		{
-			EngineHost.log = old_log;
-		}
+		StringWriter log = Harness.capture_log();
+		GoogleIAB.set_purchases_paid(true);
+		ITransactionInfo paid = IAP.purchase(gems);
+		frames_until(() => paid.Status != TransactionResult.Ongoing && log.ToString().Contains("PurchaseCompleted"));
+		Harness.frames(3);
+		Assert.Equal(TransactionResult.Successful, paid.Status);
+		Assert.Equal(new[] { "CurrencyPremium 100" }, paid_contents);
+		Assert.True(IAP.MadePurchaseEver);
+		// The server refused the receipt: not valid, so the Cheater attribute path is taken.
+		Assert.Contains("\"Valid\":\"False\"", log.ToString());
+		Assert.Contains("\"ReturnCode\":\"Invalidated\"", log.ToString());
+		lock (m_server.Requests)
+			Assert.Contains(m_server.Requests, x => x.Contains("POST /store.php"));
 	}
 
 	[Fact]
@@ -128,8 +116,7 @@ public class IAPTests : IClassFixture<ReceiptServerFixture>
 		try
 		{
 			start_ready();
-			StringWriter log = new StringWriter();
-			EngineHost.log = log;
+			StringWriter log = Harness.capture_log();
 			List<string> paid_contents = record_iap_payments();
 			GoogleIAB.set_purchases_paid(true);
 			ITransactionInfo paid = IAP.purchase(IAP.get_offer_by_name("GemsSmall"));

@@ -21,9 +21,9 @@ public class LoginRewardTests
 		return Manager.LoginRewardSlots.ConvertAll(x => x.IsComplete);
 	}
 
-	static int amount(PlayerResourceType resource_type)
+	static List<string> slots()
 	{
-		return MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(resource_type);
+		return Manager.LoginRewardSlots.ConvertAll(x => x.IsComplete + " " + x.Reward.ResourceType + " " + x.Reward.Amount + " " + x.Reward.Source);
 	}
 
 	// A new start days after the last check-in: the game saves, the saved date is moved back and
@@ -40,24 +40,29 @@ public class LoginRewardTests
 	public void first_session_pays_nothing_the_next_pays_slot_0_and_each_next_day_the_next_slot()
 	{
 		Harness.start();
-		int coins = amount(PlayerResourceType.CurrencyPrimary);
+		int coins = Harness.amount(PlayerResourceType.CurrencyPrimary);
 		Assert.Equal(new List<bool> { false, false, false, false, false }, paid());
 		Assert.Equal(default(DateTime), Manager.LastCheckInDate);
 
 		Harness.restart();
 		Assert.Equal(new List<bool> { true, false, false, false, false }, paid());
-		Assert.Equal(coins + Manager.LoginRewardSlots[0].Reward.Amount, amount(PlayerResourceType.CurrencyPrimary));
+		Assert.Equal(coins + Manager.LoginRewardSlots[0].Reward.Amount, Harness.amount(PlayerResourceType.CurrencyPrimary));
 		Assert.Equal(PlayerResourceSource.Login, Manager.LoginRewardSlots[0].Reward.Source);
 		Assert.Equal(DateTime.Now.Date, Manager.LastCheckInDate);
 
-		int limited = amount(PlayerResourceType.CurrencyLimited);
+		// A second start the same day pays nothing; slots, their rewards and the date are kept.
+		int limited = Harness.amount(PlayerResourceType.CurrencyLimited);
+		List<string> saved_slots = slots();
+		DateTime check_in = Manager.LastCheckInDate;
 		Harness.restart();
 		Assert.Equal(new List<bool> { true, false, false, false, false }, paid());
-		Assert.Equal(limited, amount(PlayerResourceType.CurrencyLimited));
+		Assert.Equal(limited, Harness.amount(PlayerResourceType.CurrencyLimited));
+		Assert.Equal(saved_slots, slots());
+		Assert.Equal(check_in, Manager.LastCheckInDate);
 
 		start_days_later(1);
 		Assert.Equal(new List<bool> { true, true, false, false, false }, paid());
-		Assert.Equal(limited + Manager.LoginRewardSlots[1].Reward.Amount, amount(PlayerResourceType.CurrencyLimited));
+		Assert.Equal(limited + Manager.LoginRewardSlots[1].Reward.Amount, Harness.amount(PlayerResourceType.CurrencyLimited));
 		Assert.Equal(DateTime.Now.Date, Manager.LastCheckInDate);
 	}
 
@@ -77,25 +82,11 @@ public class LoginRewardTests
 			start_days_later(1);
 		}
 		Assert.Equal(new List<bool> { true, true, true, true, true }, paid());
-		int premium = amount(PlayerResourceType.CurrencyPremium);
-		int coins = amount(PlayerResourceType.CurrencyPrimary);
+		int premium = Harness.amount(PlayerResourceType.CurrencyPremium);
+		int coins = Harness.amount(PlayerResourceType.CurrencyPrimary);
 		start_days_later(1);
 		Assert.Equal(new List<bool> { true, false, false, false, false }, paid());
-		Assert.Equal(premium, amount(PlayerResourceType.CurrencyPremium));
-		Assert.Equal(coins + Manager.LoginRewardSlots[0].Reward.Amount, amount(PlayerResourceType.CurrencyPrimary));
-	}
-
-	[Fact]
-	public void slots_and_the_last_check_in_date_survive_a_save_and_a_new_start()
-	{
-		Harness.start();
-		Harness.restart();
-		start_days_later(1);
-		List<string> slots = Manager.LoginRewardSlots.ConvertAll(x => x.IsComplete + " " + x.Reward.ResourceType + " " + x.Reward.Amount + " " + x.Reward.Source);
-		DateTime check_in = Manager.LastCheckInDate;
-
-		Harness.restart();
-		Assert.Equal(slots, Manager.LoginRewardSlots.ConvertAll(x => x.IsComplete + " " + x.Reward.ResourceType + " " + x.Reward.Amount + " " + x.Reward.Source));
-		Assert.Equal(check_in, Manager.LastCheckInDate);
+		Assert.Equal(premium, Harness.amount(PlayerResourceType.CurrencyPremium));
+		Assert.Equal(coins + Manager.LoginRewardSlots[0].Reward.Amount, Harness.amount(PlayerResourceType.CurrencyPrimary));
 	}
 }

@@ -14,17 +14,6 @@ public class LootTests
 		return (LootPrize)GameHelperPC2.get_loot(id);
 	}
 
-	/// <summary>
-	/// The claw's part: the loot is dropped into the machine, then into the bin.
-	/// </summary>
-	static void grab_into_bin(string id, int count = 1)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			Scene.drop_into_bin(Factory.spawn(GameHelperPC2.get_loot(id), SpawnSource.Normal, true));
-		}
-	}
-
 	static ParticleSystem effect(string name)
 	{
 		foreach (Transform child in MonoBehaviourSingleton<Main>.Instance.MachineLogic.transform)
@@ -45,10 +34,9 @@ public class LootTests
 		List<int> levels = new List<int>();
 		LootBase.on_loot_acquired_event += data => acquired.Add(data.loot.UniqueID + " " + data.acquisition_type + " " + data.rewards.Count);
 		Player.on_level_increased_event += level => levels.Add(level);
-		StringWriter log = new StringWriter();
-		EngineHost.log = log;
+		StringWriter log = Harness.capture_log();
 
-		grab_into_bin("arcade_bear");
+		Harness.drop("arcade_bear");
 		Assert.Equal(new List<string> { "arcade_bear ClawGrab 2" }, acquired);
 		Assert.Equal(1, prize("arcade_bear").PrizeCount);
 		Assert.Equal(4, Resources.get_amount(PlayerResourceType.XP));
@@ -57,7 +45,7 @@ public class LootTests
 		Assert.True(effect("CollectedFx").isPlaying);
 		Assert.DoesNotContain("Sound: BinRareItemAcquired", log.ToString());
 
-		grab_into_bin("arcade_cat");
+		Harness.drop("arcade_cat");
 		Assert.Contains("Sound: BinRareItemAcquired", log.ToString());
 		Assert.True(effect("RareCollectedFx").isPlaying);
 		Assert.Equal(new List<int> { 2 }, levels);
@@ -69,7 +57,7 @@ public class LootTests
 	public void selling_pays_per_prize_and_selling_more_than_held_changes_nothing()
 	{
 		Harness.start();
-		grab_into_bin("arcade_cat", 2);
+		Harness.drop("arcade_cat", 2);
 		int primary = Resources.get_amount(PlayerResourceType.CurrencyPrimary);
 		Assert.False(prize("arcade_cat").sell_prize(3));
 		Assert.Equal(2, prize("arcade_cat").PrizeCount);
@@ -86,18 +74,18 @@ public class LootTests
 		PrizeLine line = MonoBehaviourSingleton<PrizeLineManager>.Instance.get_prize_line(MachineType.Arcade, PrizeLineType.LineA);
 		List<PrizeLine> completed = new List<PrizeLine>();
 		PrizeLine.on_prize_line_complete_event += (prize_line, type) => completed.Add(prize_line);
-		grab_into_bin("arcade_bear", 2);
-		grab_into_bin("arcade_cat", 1);
+		Harness.drop("arcade_bear", 2);
+		Harness.drop("arcade_cat", 1);
 		Assert.Equal(0, line.Level);
-		grab_into_bin("arcade_cat", 1);
+		Harness.drop("arcade_cat", 1);
 		Assert.Equal(1, line.Level);
 		Assert.Equal(new List<PrizeLine> { line }, completed);
 		Assert.Equal(4, prize("arcade_cat").CurrentBonusLevelThreshold);
-		grab_into_bin("arcade_bear", 2);
-		grab_into_bin("arcade_cat", 2);
+		Harness.drop("arcade_bear", 2);
+		Harness.drop("arcade_cat", 2);
 		Assert.Equal(2, line.Level);
 		Assert.True(line.IsMaxed);
-		grab_into_bin("arcade_cat", 5);
+		Harness.drop("arcade_cat", 5);
 		Assert.Equal(2, completed.Count);
 		Assert.False(MonoBehaviourSingleton<PrizeLineManager>.Instance.get_prize_line(MachineType.Arcade, PrizeLineType.LineB).IsMaxed);
 	}

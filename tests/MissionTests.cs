@@ -15,19 +15,6 @@ public class MissionTests
 		return Manager.Slots[index].Mission;
 	}
 
-	static int amount(PlayerResourceType type)
-	{
-		return MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(type);
-	}
-
-	/// <summary>
-	/// The loot falls into the machine and the claw drops it into the bin.
-	/// </summary>
-	static void drop(string loot_id)
-	{
-		Scene.drop_into_bin(MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn(GameHelperPC2.get_loot(loot_id), SpawnSource.Normal, true));
-	}
-
 	static int spawned(SpawnSource source)
 	{
 		return MonoBehaviourSingleton<WorldObjectFactory>.Instance.WorldObjects.FindAll(x => x.SpawnSource == source).Count;
@@ -43,7 +30,7 @@ public class MissionTests
 	{
 		Harness.start();
 		Assert.Null(slot(0));
-		drop("arcade_bear");
+		Harness.drop("arcade_bear");
 		Assert.Equal("linear_monkey_03", slot(0).UniqueGeneratorID);
 		Assert.Null(slot(1));
 		Assert.True(LinearMissionGeneratorArcadeMonkey03.Spawned);
@@ -57,8 +44,8 @@ public class MissionTests
 		Harness.frames(1);
 		Assert.Equal("linear_monkey_03", slot(0).UniqueGeneratorID);
 		Assert.Null(slot(1));
-		drop("arcade_cat");
-		drop("arcade_bear");
+		Harness.drop("arcade_cat");
+		Harness.drop("arcade_bear");
 		Assert.Equal(Scene.MISSION_SLOT_2_UNLOCK_LEVEL, MonoBehaviourSingleton<Player>.Instance.Level);
 		Assert.Equal("repeatable", slot(1).UniqueGeneratorID);
 	}
@@ -67,7 +54,7 @@ public class MissionTests
 	public void debug_methods_skip_and_reset_the_linear_run()
 	{
 		Harness.start();
-		drop("arcade_bear");
+		Harness.drop("arcade_bear");
 		Manager.debug_skip_linear_missions();
 		Assert.False(Manager.LinearMissionGenerators[0].IsGeneratorActive);
 		Manager.debug_reset_linear_missions();
@@ -75,7 +62,7 @@ public class MissionTests
 
 		// The run is offered again in this session once a slot is free.
 		Manager.Slots[0].Mission = null;
-		drop("arcade_dog");
+		Harness.drop("arcade_dog");
 		Assert.Equal("linear_monkey_03", slot(0).UniqueGeneratorID);
 	}
 
@@ -97,18 +84,18 @@ public class MissionTests
 		ObjectiveAcquisitionBase boost_limit = new ObjectiveBoostLimit("t", cost, 99);
 		ObjectiveAcquisitionBase[] all = { any_loot, prize, capsule, capsule_boost, capsule_resource, line_a, with_boost, claw, bonus_level, claw_proc, boost_limit };
 
-		drop("arcade_dog");
-		drop("capsule_coins");
-		drop("capsule_magnet");
-		drop("arcade_bear");
-		drop("capsule_claw");
+		Harness.drop("arcade_dog");
+		Harness.drop("capsule_coins");
+		Harness.drop("capsule_magnet");
+		Harness.drop("arcade_bear");
+		Harness.drop("capsule_claw");
 		new GameObject("ClawBonus").AddComponent<ClawBonusBase>().proc();
 		Assert.Equal(new[] { 5, 2, 3, 1, 1, 1, 3, 1, 0, 1, 1 }, System.Array.ConvertAll(all, x => x.CurrentAcquisition));
 
 		// Line A completes its first bonus level when bear and cat reach two each; the boost ends.
-		drop("arcade_bear");
-		drop("arcade_cat");
-		drop("arcade_cat");
+		Harness.drop("arcade_bear");
+		Harness.drop("arcade_cat");
+		Harness.drop("arcade_cat");
 		Harness.seconds(Scene.MAGNET_BOOST_SECONDS + 1f);
 		Assert.Equal(1, bonus_level.CurrentAcquisition);
 		Assert.Equal(4, line_a.CurrentAcquisition);
@@ -121,20 +108,20 @@ public class MissionTests
 		Harness.start();
 		List<bool> completed = new List<bool>();
 		Mission.on_mission_complete_event += (m, force_skipped) => completed.Add(force_skipped);
-		drop("arcade_bear");
+		Harness.drop("arcade_bear");
 		Mission linear = slot(0);
-		drop("arcade_dog");
+		Harness.drop("arcade_dog");
 		Assert.Equal(1, progress(linear));
 		Assert.False(linear.consume_rewards());
-		drop("arcade_bear");
+		Harness.drop("arcade_bear");
 		Assert.Equal(1, progress(linear));
-		drop("arcade_dog");
+		Harness.drop("arcade_dog");
 		Assert.True(linear.IsComplete);
 		Assert.Equal(new List<bool> { false }, completed);
 
-		int coins = amount(PlayerResourceType.CurrencyPrimary);
+		int coins = Harness.amount(PlayerResourceType.CurrencyPrimary);
 		Assert.True(linear.consume_rewards());
-		Assert.Equal(coins + ((RewardResource)linear.Rewards[0]).Amount, amount(PlayerResourceType.CurrencyPrimary));
+		Assert.Equal(coins + ((RewardResource)linear.Rewards[0]).Amount, Harness.amount(PlayerResourceType.CurrencyPrimary));
 		Assert.Null(slot(0));
 		Harness.frames(1);
 		Assert.NotNull(slot(0));
@@ -148,17 +135,17 @@ public class MissionTests
 		Harness.start();
 		List<bool> completed = new List<bool>();
 		Mission.on_mission_complete_event += (m, force_skipped) => completed.Add(force_skipped);
-		drop("arcade_bear");
+		Harness.drop("arcade_bear");
 		Mission linear = slot(0);
-		int premium = amount(PlayerResourceType.CurrencyPremium);
+		int premium = Harness.amount(PlayerResourceType.CurrencyPremium);
 		Assert.True(premium < Scene.LINEAR_SKIP_COST);
 		Assert.False(linear.skip());
-		Assert.Equal(premium, amount(PlayerResourceType.CurrencyPremium));
+		Assert.Equal(premium, Harness.amount(PlayerResourceType.CurrencyPremium));
 		Assert.False(linear.IsComplete);
 
-		drop("arcade_dog");
+		Harness.drop("arcade_dog");
 		Assert.True(linear.skip());
-		Assert.Equal(premium - Scene.LINEAR_SKIP_COST / Scene.LINEAR_MISSION_AMOUNT, amount(PlayerResourceType.CurrencyPremium));
+		Assert.Equal(premium - Scene.LINEAR_SKIP_COST / Scene.LINEAR_MISSION_AMOUNT, Harness.amount(PlayerResourceType.CurrencyPremium));
 		Assert.True(linear.IsComplete);
 		Assert.Equal(new List<bool> { true }, completed);
 		Assert.False(linear.skip());
@@ -168,7 +155,7 @@ public class MissionTests
 	public void assistance_spawns_a_target_after_missed_grabs_up_to_its_maximum()
 	{
 		Harness.start();
-		drop("arcade_bear");
+		Harness.drop("arcade_bear");
 		Harness.seconds(1f);
 		for (int spawn = 1; spawn <= Scene.ASSISTANCE_SPAWN_MAX + 1; spawn++)
 		{
@@ -187,9 +174,9 @@ public class MissionTests
 	public void missions_in_slots_survive_a_save_and_a_new_start()
 	{
 		Harness.start();
-		drop("arcade_bear");
-		drop("arcade_dog");
-		drop("arcade_cat");
+		Harness.drop("arcade_bear");
+		Harness.drop("arcade_dog");
+		Harness.drop("arcade_cat");
 		Mission linear = slot(0);
 		Mission repeatable = slot(1);
 		Harness.restart();
@@ -200,15 +187,15 @@ public class MissionTests
 		Assert.Equal(repeatable.Objective.GetType(), slot(1).Objective.GetType());
 		Assert.Equal(repeatable.Objective.SkipCost.ChangeAmount, slot(1).Objective.SkipCost.ChangeAmount);
 		Assert.Equal(progress(repeatable), progress(slot(1)));
-		drop("arcade_dog");
+		Harness.drop("arcade_dog");
 		Assert.True(slot(0).IsComplete);
 
 		// A complete mission comes back complete, and its rewards are still to collect.
 		Harness.restart();
-		int coins = amount(PlayerResourceType.CurrencyPrimary);
+		int coins = Harness.amount(PlayerResourceType.CurrencyPrimary);
 		Assert.True(slot(0).IsComplete);
 		Assert.True(slot(0).consume_rewards());
-		Assert.Equal(coins + ((RewardResource)linear.Rewards[0]).Amount, amount(PlayerResourceType.CurrencyPrimary));
+		Assert.Equal(coins + ((RewardResource)linear.Rewards[0]).Amount, Harness.amount(PlayerResourceType.CurrencyPrimary));
 	}
 
 	[Fact]
@@ -219,17 +206,17 @@ public class MissionTests
 		SaveSystem.on_save_game_state_finished_event += x => state = x;
 		List<Mission> completed = new List<Mission>();
 		Mission.on_mission_complete_event += (m, force_skipped) => completed.Add(m);
-		drop("arcade_bear");
+		Harness.drop("arcade_bear");
 		MonoBehaviourSingleton<Main>.Instance.save_game();
 		Mission before = slot(0);
-		drop("arcade_dog");
+		Harness.drop("arcade_dog");
 
 		// Another state (a cloud save) is loaded: the slot's mission is the saved one, and the one
 		// it replaced no longer completes.
 		SaveSystem.load_game_state(state);
 		Assert.NotSame(before, slot(0));
 		Assert.Equal(0, progress(slot(0)));
-		drop("arcade_dog");
+		Harness.drop("arcade_dog");
 		Assert.Empty(completed);
 	}
 }

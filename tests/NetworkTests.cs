@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using CyleBex;
 using UnityEngine;
 using Xunit;
@@ -12,21 +11,6 @@ using Assert = Xunit.Assert;
 [Collection("engine")]
 public class NetworkTests
 {
-	// Frames at the wall clock's pace until the condition holds (true) or real_seconds pass (false).
-	static bool run_until(Func<bool> condition, double real_seconds = 5)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!condition())
-		{
-			if (clock.Elapsed.TotalSeconds > real_seconds)
-			{
-				return false;
-			}
-			Scene.run_real_time(0.02);
-		}
-		return true;
-	}
-
 	static void resume()
 	{
 		EngineHost.pause();
@@ -37,7 +21,7 @@ public class NetworkTests
 	// another runs is not made).
 	static void settle()
 	{
-		Assert.True(run_until(() => NetworkStateManager.isConnected));
+		Assert.True(Harness.run_until(() => NetworkStateManager.isConnected));
 		Scene.run_real_time(0.6);
 	}
 
@@ -46,7 +30,7 @@ public class NetworkTests
 	static void start_online()
 	{
 		Harness.start();
-		Assert.True(run_until(() => NetworkTime.IsLoginDateSet));
+		Assert.True(Harness.run_until(() => NetworkTime.IsLoginDateSet));
 	}
 
 	// Each start puts the game's statics back as a new process has them, so listeners are added
@@ -57,7 +41,7 @@ public class NetworkTests
 		Harness.start();
 		List<bool> changes = new List<bool>();
 		NetworkStateManager.OnConnectedEvent += changes.Add;
-		Assert.True(run_until(() => NetworkStateManager.isConnected));
+		Assert.True(Harness.run_until(() => NetworkStateManager.isConnected));
 		resume();
 		resume();
 		Assert.Equal(new[] { true }, changes);
@@ -75,7 +59,7 @@ public class NetworkTests
 			// Nothing serves NTP on 127.0.0.2: the server is down, no date is set.
 			Environment.SetEnvironmentVariable("NTP_SERVER", "127.0.0.2");
 			resume();
-			Assert.False(run_until(() => dates.Count > 0, 0.5));
+			Assert.False(Harness.run_until(() => dates.Count > 0, 0.5));
 			Assert.False(NetworkTime.IsLoginDateSet);
 		}
 		finally
@@ -83,7 +67,7 @@ public class NetworkTests
 			Environment.SetEnvironmentVariable("NTP_SERVER", null);
 		}
 		resume();
-		Assert.True(run_until(() => dates.Count > 0));
+		Assert.True(Harness.run_until(() => dates.Count > 0));
 		Assert.InRange(dates[0], DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
 		Assert.True(NetworkTime.IsLoginDateSet);
 		Assert.Equal(dates[0], NetworkTime.LastConfirmedDate);
@@ -107,7 +91,7 @@ public class NetworkTests
 		List<bool> confirmed_at_failure = new List<bool>();
 		NetworkTime.on_date_query_fail_event += () => confirmed_at_failure.Add(NetworkTime.IsLoginDateSet);
 		resume();
-		Assert.True(run_until(() => confirmed_at_failure.Count > 0));
+		Assert.True(Harness.run_until(() => confirmed_at_failure.Count > 0));
 		Assert.DoesNotContain(true, confirmed_at_failure);
 		Assert.True(NetworkTime.LastConfirmedDate < projected);
 	}
@@ -180,7 +164,7 @@ public class NetworkTests
 		Assert.Equal(target, timer.TargetDate);
 
 		// Once its time has run, it asks the network again; that date is past the target.
-		Assert.True(run_until(() => finished.Count > 0));
+		Assert.True(Harness.run_until(() => finished.Count > 0));
 		Assert.Equal(new[] { "net" }, finished);
 		timer.save();
 

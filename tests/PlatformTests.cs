@@ -47,13 +47,6 @@ class RefusingInputLayer : IInputLayer
 [Collection("engine")]
 public class PlatformTests
 {
-	static StringWriter capture_log()
-	{
-		StringWriter log = new StringWriter();
-		EngineHost.log = log;
-		return log;
-	}
-
 	static List<TouchResult> touch(float x, float y)
 	{
 		List<TouchResult> seen = null;
@@ -192,7 +185,7 @@ public class PlatformTests
 		Assert.True(messenger.Schedulable);
 		Assert.InRange(messenger.FireTime, DateTime.Now.AddHours(24).AddMinutes(-1), DateTime.Now.AddHours(24));
 
-		StringWriter log = capture_log();
+		StringWriter log = Harness.capture_log();
 		messenger.process_notification(new Hashtable { { "source", "tap" } });
 		Assert.Contains("Metric Notifications/Opened/CollectLoginReward {\"source\":\"tap\"}", log.ToString());
 
@@ -205,7 +198,7 @@ public class PlatformTests
 	public void debug_assert_reaches_fatal_assert_and_automation_logs_only_when_its_file_exists()
 	{
 		Harness.start();
-		StringWriter log = capture_log();
+		StringWriter log = Harness.capture_log();
 		DebugManager.assert(true, "fine", null);
 		Assert.Equal("boom", Assert.Throws<InvalidOperationException>(() => DebugManager.assert(false, "boom", null)).Message);
 		Assert.Equal("Debug Assertion Failed!", Assert.Throws<InvalidOperationException>(() => DebugManager.assert(false, "", null)).Message);

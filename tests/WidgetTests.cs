@@ -22,17 +22,14 @@ public class WidgetTests
 		WidgetShifting[] rows = new WidgetShifting[count];
 		for(int i = 0; i < count; ++i)
 		{
-			GameObject go = new GameObject("row" + i);
-			go.transform.parent = grid.transform;
-			rows[i] = go.AddComponent<WidgetShifting>();
-			Inspector.set(rows[i], "m_grid", grid);
-			Inspector.set(rows[i], "m_transform", go.transform);
+			rows[i] = Scene.make<WidgetShifting>("row" + i, grid.transform, "m_grid", grid);
+			Scene.set(rows[i], "m_transform", rows[i].transform);
 			foreach(string field in TWEEN_FIELDS)
 			{
-				TweenPosition tween = go.AddComponent<TweenPosition>();
+				TweenPosition tween = rows[i].gameObject.AddComponent<TweenPosition>();
 				tween.duration = TWEEN_TIME;
 				tween.enabled = false;
-				Inspector.set(rows[i], field, tween);
+				Scene.set(rows[i], field, tween);
 			}
 			rows[i].Index = i;
 		}
@@ -99,13 +96,12 @@ public class WidgetTests
 	static Star make_star(Transform bar, int level)
 	{
 		Star star = new Star();
-		GameObject go = new GameObject("star" + level);
-		go.transform.parent = bar;
 		AnimationClip clip = new AnimationClip();
 		clip.name = "star_motion";
 		clip.length = 0.5f;
-		Animation animation = go.AddComponent<Animation>();
+		Animation animation = Scene.make<Animation>("star" + level, bar);
 		animation.AddClip(clip, clip.name);
+		GameObject go = animation.gameObject;
 		star.motion = sprite(go, "motion");
 		star.glow = sprite(go, "glow");
 		star.filled = sprite(go, "filled");
@@ -113,33 +109,24 @@ public class WidgetTests
 		star.glow_tween = star.glow.AddComponent<TweenPosition>();
 		star.glow_tween.to = new Vector3(0f, 10f);
 		star.glow_tween.enabled = false;
-		star.widget = go.AddComponent<WidgetStarProgression>();
-		Inspector.set(star.widget, "m_clip_motion", clip);
-		Inspector.set(star.widget, "m_animation", animation);
-		Inspector.set(star.widget, "m_motion", star.motion.GetComponent<UISprite>());
-		Inspector.set(star.widget, "m_glow", star.glow.GetComponent<UISprite>());
-		Inspector.set(star.widget, "m_filled", star.filled.GetComponent<UISprite>());
-		Inspector.set(star.widget, "m_empty", star.empty.GetComponent<UISprite>());
+		star.widget = Scene.set(go.AddComponent<WidgetStarProgression>(), "m_clip_motion", clip, "m_animation", animation,
+			"m_motion", star.motion.GetComponent<UISprite>(), "m_glow", star.glow.GetComponent<UISprite>(),
+			"m_filled", star.filled.GetComponent<UISprite>(), "m_empty", star.empty.GetComponent<UISprite>());
 		star.widget.Level = level;
 		return star;
 	}
 
 	static GameObject sprite(GameObject parent, string name)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.AddComponent<UISprite>();
-		return go;
+		return Scene.make<UISprite>(name, parent.transform).gameObject;
 	}
 
 	[Fact]
 	public void stars_fill_one_after_another_up_to_the_player_level()
 	{
 		Harness.start();
-		int xp = 0;
-		while(Player.Instance.get_level_from_xp(xp) < 3)
-			xp += 10;
-		PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, xp, PlayerResourceSource.Tutorial);
+		// Level 3 is reached at the second threshold.
+		PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, Scene.XP_THRESHOLDS[1], PlayerResourceSource.Tutorial);
 		Assert.Equal(3, Player.Instance.Level);
 
 		Transform bar = new GameObject("stars").transform;
@@ -147,49 +134,41 @@ public class WidgetTests
 		for(int level = 1; level <= 5; ++level)
 			stars.Add(make_star(bar, level));
 		List<KeyValuePair<int, float>> filled = new List<KeyValuePair<int, float>>();
-		System.Action<WidgetStarProgression> on_toggle = x => filled.Add(new KeyValuePair<int, float>(x.Level, Time.time));
-		WidgetStarProgression.on_toggle_complete_event += on_toggle;
-		try
+		WidgetStarProgression.on_toggle_complete_event += x => filled.Add(new KeyValuePair<int, float>(x.Level, Time.time));
+		// Stars after the first follow one step apart; the step shrinks as the player nears the last machine.
+		List<Machine> machines = MachineManager.Instance.Machines;
+		float ratio = 3f / machines[machines.Count - 1].UnlockLevel;
+		float step = Mathf.Lerp(0.2f, 0.02f, ratio * ratio);
+		WidgetStarProgression.reset_animation_index();
+		float start = Time.time;
+		stars.ForEach(x => x.widget.refresh());
+
+		Assert.False(stars[0].widget.gameObject.activeSelf);
+		EngineHost.step_seconds(1f + step / 2f, FRAME);
+		Assert.True(stars[1].motion.activeSelf);
+		Assert.False(stars[2].motion.activeSelf);
+		EngineHost.step_seconds(2.5f, FRAME);
+
+		// Level 2 fills after the one second lead-in and its motion clip, level 3 one step later.
+		Assert.Equal(new[] { 2, 3 }, filled.ConvertAll(x => x.Key).ToArray());
+		Assert.InRange(filled[0].Value - start, 1.5f, 1.5f + 3 * FRAME);
+		Assert.InRange(filled[1].Value - filled[0].Value, step - 3 * FRAME, step + 3 * FRAME);
+		foreach(Star star in stars.GetRange(1, 4))
 		{
-			// Stars after the first follow one step apart; the step shrinks as the player nears the last machine.
-			List<Machine> machines = MachineManager.Instance.Machines;
-			float ratio = 3f / machines[machines.Count - 1].UnlockLevel;
-			float step = Mathf.Lerp(0.2f, 0.02f, ratio * ratio);
-			WidgetStarProgression.reset_animation_index();
-			float start = Time.time;
-			stars.ForEach(x => x.widget.refresh());
-
-			Assert.False(stars[0].widget.gameObject.activeSelf);
-			EngineHost.step_seconds(1f + step / 2f, FRAME);
-			Assert.True(stars[1].motion.activeSelf);
-			Assert.False(stars[2].motion.activeSelf);
-			EngineHost.step_seconds(2.5f, FRAME);
-
-			// Level 2 fills after the one second lead-in and its motion clip, level 3 one step later.
-			Assert.Equal(new[] { 2, 3 }, filled.ConvertAll(x => x.Key).ToArray());
-			Assert.InRange(filled[0].Value - start, 1.5f, 1.5f + 3 * FRAME);
-			Assert.InRange(filled[1].Value - filled[0].Value, step - 3 * FRAME, step + 3 * FRAME);
-			foreach(Star star in stars.GetRange(1, 4))
-			{
-				bool reached = star.widget.Level <= 3;
-				Assert.Equal(reached, star.filled.activeSelf);
-				Assert.Equal(!reached, star.empty.activeSelf);
-				Assert.Equal(star.widget.Level == 3, star.glow.activeSelf);
-				Assert.False(star.motion.activeSelf);
-			}
-			// Only the glowing star played its tweens (to their end).
-			Assert.Equal(0f, stars[1].glow.transform.localPosition.y, 3);
-			Assert.Equal(10f, stars[2].glow.transform.localPosition.y, 3);
-
-			// A star already played fills at once when refreshed.
-			filled.Clear();
-			stars[1].widget.refresh();
-			Assert.True(stars[1].filled.activeSelf);
-			Assert.Equal(2, Assert.Single(filled).Key);
+			bool reached = star.widget.Level <= 3;
+			Assert.Equal(reached, star.filled.activeSelf);
+			Assert.Equal(!reached, star.empty.activeSelf);
+			Assert.Equal(star.widget.Level == 3, star.glow.activeSelf);
+			Assert.False(star.motion.activeSelf);
 		}
-		finally
-		{
-			WidgetStarProgression.on_toggle_complete_event -= on_toggle;
-		}
+		// Only the glowing star played its tweens (to their end).
+		Assert.Equal(0f, stars[1].glow.transform.localPosition.y, 3);
+		Assert.Equal(10f, stars[2].glow.transform.localPosition.y, 3);
+
+		// A star already played fills at once when refreshed.
+		filled.Clear();
+		stars[1].widget.refresh();
+		Assert.True(stars[1].filled.activeSelf);
+		Assert.Equal(2, Assert.Single(filled).Key);
 	}
 }
