@@ -347,8 +347,9 @@ public class ABTestManager : Singleton<ABTestManager>
 
 	private void on_variables_changed_listener()
 	{
-		// Each call adds another subscription, so the report is sent once for every change
-		// received before metrics initialize.
+		// One subscription however many changes arrive before metrics initialize, so the report is
+		// sent once.
+		Metrics.OnInitializedEvent -= metrics_on_initialized_listener;
 		Metrics.OnInitializedEvent += metrics_on_initialized_listener;
 	}
 

@@ -306,6 +306,8 @@ public class ABVariableFloat : ABVariable<float>
 	public ABVariableFloat(string name, float default_value, float? min = default(float?), float? max = default(float?))
 		: base(name, default_value)
 	{
+		m_min = min;
+		m_max = max;
 	}
 
 	public override string ToString()
@@ -342,6 +344,8 @@ public class ABVariableInt : ABVariable<int>
 	public ABVariableInt(string name, int default_value, int? min = default(int?), int? max = default(int?))
 		: base(name, default_value)
 	{
+		m_min = min;
+		m_max = max;
 	}
 
 	/// <summary>

@@ -154,8 +154,8 @@ public class CryptoUtilities
 		// The last slot holds a NUL character, so the string always has length 3 with two random
 		// characters.
 		key[ ( SALT_LENGTH - 1 ) ] = '\x0';
-		key[ 0 ] = s_key_codes[ UnityEngine.Random.Range( RANDOM_SALT_MIN, RANDOM_SALT_MAX ) ];
-		key[ 1 ] = s_key_codes[ UnityEngine.Random.Range( RANDOM_SALT_MIN, RANDOM_SALT_MAX ) ];
+		key[ 0 ] = s_key_codes[ UnityEngine.Random.Range( RANDOM_SALT_MIN, RANDOM_SALT_MAX + 1 ) ];
+		key[ 1 ] = s_key_codes[ UnityEngine.Random.Range( RANDOM_SALT_MIN, RANDOM_SALT_MAX + 1 ) ];
 		return new string( key );
 	}
 

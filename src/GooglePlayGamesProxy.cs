@@ -461,8 +461,8 @@ public class GooglePlayGamesProxy
 		AutomaticAuthentication = status == SavedGameRequestStatus.Success;
 
 		// The file is reopened after every commit, so the next save finds open metadata and can
-		// commit directly.
-		open_and_hold_saved_game(meta_data.Filename);
+		// commit directly. A failed commit brings no metadata: the cloud file is reopened.
+		open_and_hold_saved_game(meta_data != null ? meta_data.Filename : CLOUD_SAVE_FILE_NAME);
 	}
 
 	public void on_setup()

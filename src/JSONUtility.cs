@@ -240,7 +240,7 @@ public static class JSONUtility {
 		return pArrayList;
 	}
 	
-	private static double parse_number(char[] json, ref int index) {
+	private static double parse_number(char[] json, ref int index, ref bool success) {
 		JSONUtility.eat_whitespace(json, ref index);
 		
 		int lastIndex = JSONUtility.get_last_index_of_number(json, index);
@@ -251,8 +251,10 @@ public static class JSONUtility {
 		index = lastIndex + 1;
 		
 		// Invariant culture makes "1.5" parse the same in every locale. The result is always
-		// double, even for integers.
-		return Double.Parse(new string(charArray), CultureInfo.InvariantCulture);
+		// double, even for integers; text that is no number, such as "-", is a failure.
+		double number;
+		success = Double.TryParse(new string(charArray), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number);
+		return number;
 	}
 	
 	private static Hashtable parse_object(char[] json, ref int index) {
@@ -359,7 +361,10 @@ public static class JSONUtility {
 					char[] array = new char[4];
 					Array.Copy(json, index, array, 0, 4);
 					
-					uint codePoint = UInt32.Parse(new string(array), NumberStyles.HexNumber);
+					uint codePoint;
+					if (!UInt32.TryParse(new string(array), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out codePoint)) {
+						break;
+					}
 					parsedString += (char)codePoint;
 
 					index += 4;
@@ -377,17 +382,25 @@ public static class JSONUtility {
 	}
 
 	private static object parse_value(char[] json, ref int index, ref bool success) {
+		object node;
 		// Dispatches on the peeked token without consuming it, so each parser sees its own opening
-		// character.
+		// character. An object, array or string that their parser refuses (null) is a failure.
 		switch (JSONUtility.look_ahead(json, index)) {
 		case JSONUtility.TOKEN_CURLY_OPEN:
-			return JSONUtility.parse_object(json, ref index);
+			node = JSONUtility.parse_object(json, ref index);
+			success = node != null;
+			return node;
 		case JSONUtility.TOKEN_SQUARED_OPEN:
-			return JSONUtility.parse_array(json, ref index);
+			node = JSONUtility.parse_array(json, ref index);
+			success = node != null;
+			return node;
 		case JSONUtility.TOKEN_STRING:
-			return JSONUtility.parse_string(json, ref index);
+			node = JSONUtility.parse_string(json, ref index);
+			success = node != null;
+			return node;
 		case JSONUtility.TOKEN_NUMBER:
-			return JSONUtility.parse_number(json, ref index);
+			double number = JSONUtility.parse_number(json, ref index, ref success);
+			return success ? (object)number : null;
 		case JSONUtility.TOKEN_TRUE:
 			JSONUtility.next_token(json, ref index);
 			return Boolean.Parse("TRUE");
@@ -538,9 +551,9 @@ public static class JSONUtility {
 			// Decimal values are written as JSON strings, not numbers.
 			JSONUtility.serialize_string(Convert.ToString((Decimal)value), builder);
 		} else if (value is IDictionary) {
-			JSONUtility.serialize_idictionary((IDictionary)value, builder);
+			return JSONUtility.serialize_idictionary((IDictionary)value, builder);
 		} else if (value is IList) {
-			JSONUtility.serialize_ilist((IList)value, builder);
+			return JSONUtility.serialize_ilist((IList)value, builder);
 		} else if (value is bool && (bool)value) {
 			builder.Append("true");
 		} else if (value is bool && !(bool)value) {

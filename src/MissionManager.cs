@@ -243,12 +243,10 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
         int target_priority = int.MaxValue;
         foreach (LinearMissionGenerator generator in linear_mission_generators)
         {
-            // PreviousPriority changes inside the loop, so each new minimum must also lie above
-            // the one just seen.
+            // Only priorities above PreviousPriority count; the lowest of them is the target.
             if (generator.Priority < target_priority && generator.Priority > PreviousPriority)
             {
                 target_priority = generator.Priority;
-                PreviousPriority = generator.Priority;
             }
         }
         // If every priority is at or below PreviousPriority, target_priority stays int.MaxValue
@@ -258,6 +256,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
         {
             return false;
         }
+        PreviousPriority = target_priority;
         Mission mission = target_generator.generate_mission();
         if (mission == null)
         {

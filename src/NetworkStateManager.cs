@@ -14,7 +14,7 @@ public class NetworkStateManager : MonoBehaviour
     public class NetworkObject
     {
         public byte[] Data { get; set; }
-        public int Flag { get; set; }
+        public int Flag;
         public bool IsConnectTest { get; set; }
         public Socket Socket { get; set; }
     }
@@ -108,7 +108,7 @@ public class NetworkStateManager : MonoBehaviour
         catch (Exception e)
         {
             close_socket(network_object);
-            on_socket_exception(e);
+            on_socket_exception(e, network_object);
         }
     }
     
@@ -152,7 +152,7 @@ public class NetworkStateManager : MonoBehaviour
         }
         catch (Exception e)
         {
-            on_socket_exception(e);
+            on_socket_exception(e, async_result.AsyncState as NetworkObject);
         }
     }
     
@@ -167,16 +167,16 @@ public class NetworkStateManager : MonoBehaviour
         try
         {
             NetworkObject network_object = async_result.AsyncState as NetworkObject;            
-            // The flag is copied into a local, so the compare-exchange sees and changes only the
-            // copy; the stored Flag does not change.
-            int flag = network_object.Flag;
-            if (Interlocked.CompareExchange(ref flag, FLAG_RECEIVED, FLAG_NOT_RECEIVED) == FLAG_NOT_RECEIVED)
+            // Whichever of the reply and the timeout changes the stored Flag first goes on; the
+            // other finds it changed and does nothing.
+            if (Interlocked.CompareExchange(ref network_object.Flag, FLAG_RECEIVED, FLAG_NOT_RECEIVED) == FLAG_NOT_RECEIVED)
             {
                 int read_total = network_object.Socket.EndReceive(async_result);
                 // A short read asks only for the remaining bytes at the offset already filled,
                 // until all 48 have arrived.
                 if (read_total < NTP_MESSAGE_SIZE)
                 {                    
+                    network_object.Flag = FLAG_NOT_RECEIVED;
                     network_object.Socket.BeginReceive(network_object.Data, read_total, NTP_MESSAGE_SIZE - read_total, SocketFlags.None, new AsyncCallback(on_receive_complete), network_object);
                 }
                 else
@@ -192,7 +192,7 @@ public class NetworkStateManager : MonoBehaviour
         }
         catch(Exception e)
         {
-            on_socket_exception(e);
+            on_socket_exception(e, async_result.AsyncState as NetworkObject);
         }
     }
     
@@ -215,13 +215,13 @@ public class NetworkStateManager : MonoBehaviour
         }
         catch(Exception e)
         {
-            on_socket_exception(e);
+            on_socket_exception(e, async_result.AsyncState as NetworkObject);
         }
     }
     
-    private static void on_socket_exception(Exception e)
+    private static void on_socket_exception(Exception e, NetworkObject network_object)
     {
-        on_failure(null);
+        on_failure(network_object);
         // An unreachable network marks the device offline and ends the request; any other error
         // goes to retry.
         if (e is SocketException && (e as SocketException).SocketErrorCode == SocketError.NetworkUnreachable)
@@ -240,15 +240,16 @@ public class NetworkStateManager : MonoBehaviour
     private static void on_timeout(object obj)
     {
         NetworkObject network_object = obj as NetworkObject;
-        int flag = network_object.Flag;
-        if (Interlocked.CompareExchange(ref flag, FLAG_TIMEOUT, FLAG_NOT_RECEIVED) == FLAG_NOT_RECEIVED)
+        if (Interlocked.CompareExchange(ref network_object.Flag, FLAG_TIMEOUT, FLAG_NOT_RECEIVED) == FLAG_NOT_RECEIVED)
         {
             if (s_timer != null)
             {
                 s_timer.Dispose();
                 s_timer = null;
             }
+            // The reply's callback now does nothing, so the timeout ends the request itself.
             on_failure(network_object);
+            retry();
         }
     }
     
@@ -362,8 +363,7 @@ public class NetworkStateManager : MonoBehaviour
     private static IEnumerator timeout_coroutine(NetworkObject network_object)
     {
         yield return new WaitForSeconds(TIMEOUT);
-        int flag = network_object.Flag;
-        if (Interlocked.CompareExchange(ref flag, FLAG_TIMEOUT, FLAG_NOT_RECEIVED) == FLAG_NOT_RECEIVED)
+        if (Interlocked.CompareExchange(ref network_object.Flag, FLAG_TIMEOUT, FLAG_NOT_RECEIVED) == FLAG_NOT_RECEIVED)
         {
             on_failure(network_object);
             retry();

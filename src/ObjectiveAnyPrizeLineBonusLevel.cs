@@ -25,14 +25,20 @@ public class ObjectiveAnyPrizeLineBonusLevel : ObjectiveAcquisitionBase, ILootOb
 
 	#region Loot Handling
 	/// <summary>
-	/// True only when this prize is one short of its threshold and every other prize in the same
-	/// line is already at its threshold, so collecting it completes the level.
+	/// True only when the objective lacks one level, this prize is one short of its threshold and
+	/// every other prize in the same line is already at its threshold, so collecting it completes
+	/// the level and the objective.
 	/// </summary>
 	public bool is_final_loot(LootBase loot_base)
 	{
 		LootPrize loot_prize = loot_base as LootPrize;
 
 		if (loot_prize == null)
+		{
+			return false;
+		}
+
+		if (CurrentAcquisition != RequiredAcquisition - 1)
 		{
 			return false;
 		}

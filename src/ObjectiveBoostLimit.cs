@@ -10,9 +10,16 @@ public class ObjectiveBoostLimit : ObjectiveAcquisitionBase, ILootObjective
 {
 	#region Constructor/Deconstructor
 	/// <summary>
-	/// Unlike its siblings, this load constructor subscribes to nothing.
+	/// A loaded objective only subscribes if still unfinished, as its siblings do.
 	/// </summary>
-	public ObjectiveBoostLimit(string save_key) : base(save_key) { }
+	public ObjectiveBoostLimit(string save_key) : base(save_key)
+	{
+		if (Progress < 1)
+		{
+			Boost.on_boost_activated_event += on_boost_activated_listener;
+			Boost.on_boost_deactivated_event += on_boost_deactivated_listener;
+		}
+	}
 
 	public ObjectiveBoostLimit(string objective_generator_id, PlayerResourceChangeData base_skip_cost, int required_acquisition)
 		: base(ObjectiveType.BoostLimit, objective_generator_id, base_skip_cost, required_acquisition) 
@@ -58,7 +65,8 @@ public class ObjectiveBoostLimit : ObjectiveAcquisitionBase, ILootObjective
 
 	private void update_progress()
 	{
-		// The count is overwritten each time, so it can drop when a boost ends.
+		// The count is overwritten each time, so it can drop when a boost ends, until it first
+		// reaches the target.
 		CurrentAcquisition = MonoBehaviourSingleton<BoostManager>.Instance.get_active_boosts().Count;
 
 		if (on_objective_progress_change_event != null)
@@ -67,6 +75,7 @@ public class ObjectiveBoostLimit : ObjectiveAcquisitionBase, ILootObjective
 		if (Progress == 1)
 		{
 			Boost.on_boost_activated_event -= on_boost_activated_listener;
+			Boost.on_boost_deactivated_event -= on_boost_deactivated_listener;
 		}
 	}
 	#endregion

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -20,6 +21,7 @@ public class CloudSaveTests : IDisposable
 	public void Dispose()
 	{
 		Environment.SetEnvironmentVariable("PLAY_GAMES_SAVED_GAMES_PATH", null);
+		Environment.SetEnvironmentVariable("PLAY_GAMES_ACCOUNT", null);
 	}
 
 	static GooglePlayGamesProxy Proxy => GooglePlayGamesProxy.Instance;
@@ -60,7 +62,7 @@ public class CloudSaveTests : IDisposable
 		Scene.run_until_cloud_answers();
 	}
 
-	byte[] cloud_save() => File.ReadAllBytes(Path.Combine(m_cloud, "player", "PrizeClaw2SaveCloud.bin"));
+	byte[] cloud_save(string account = "player") => File.ReadAllBytes(Path.Combine(m_cloud, account, "PrizeClaw2SaveCloud.bin"));
 
 	// Starts again on the device; automatic sign-in has read the cloud save.
 	static void start_and_read(string device)
@@ -129,6 +131,21 @@ public class CloudSaveTests : IDisposable
 		save();
 		Assert.Equal(File.ReadAllBytes(SaveSystem.LocalFilePath), cloud_save());
 		Assert.Equal(cloud_save().Length, Proxy.DataSentLength);
+	}
+
+	[Fact]
+	public void a_failed_commit_reopens_the_cloud_file_for_the_next_save()
+	{
+		new_device();
+		sign_in();
+		// Another account signs in on the device: the file held open is not its own, the commit fails.
+		Environment.SetEnvironmentVariable("PLAY_GAMES_ACCOUNT", "other");
+		PlayGamesPlatform.Instance.Authenticate(success => { });
+		Harness.frames(2);
+		save();
+		Scene.run_until_cloud_answers();
+		save();
+		Assert.Equal(File.ReadAllBytes(SaveSystem.LocalFilePath), cloud_save("other"));
 	}
 
 	[Fact]

@@ -21,6 +21,9 @@ public class CoreTests
 		Assert.Equal(decoded["levels"], again["levels"]);
 
 		Assert.Null(JSONUtility.decode_json("{\"name\": }"));
+		// A nested value that is refused fails the whole decode; one that can't be written, the encode.
+		Assert.Null(JSONUtility.decode_json("[{\"a\"}, 2]"));
+		Assert.Null(JSONUtility.encode_json(new ArrayList { 1, new object() }));
 	}
 
 	[Fact]

@@ -67,6 +67,24 @@ public class MissionTests
 	}
 
 	[Fact]
+	public void the_lowest_linear_priority_comes_first_whatever_order_the_generators_are_listed_in()
+	{
+		Harness.start();
+		LinearMissionGenerator later = Object.Instantiate(Manager.LinearMissionGenerators[0]);
+		Inspector.set(later, "m_priority", 2);
+		Inspector.set(later, "m_unique_generator_id", "linear_later");
+		later.on_setup();
+		Manager.LinearMissionGenerators.Insert(0, later);
+
+		Harness.drop("arcade_bear");
+		Assert.Equal("linear_monkey_03", slot(0).UniqueGeneratorID);
+		// A free slot takes the next priority.
+		Manager.Slots[0].Mission = null;
+		Harness.drop("arcade_dog");
+		Assert.Equal("linear_later", slot(0).UniqueGeneratorID);
+	}
+
+	[Fact]
 	public void objectives_count_their_own_loot_only()
 	{
 		Harness.start();
@@ -100,6 +118,37 @@ public class MissionTests
 		Assert.Equal(1, bonus_level.CurrentAcquisition);
 		Assert.Equal(4, line_a.CurrentAcquisition);
 		Assert.Equal(0, boost_limit.CurrentAcquisition);
+	}
+
+	[Fact]
+	public void a_bonus_level_prize_is_final_only_for_the_objective_s_last_level()
+	{
+		Harness.start();
+		ObjectiveAnyPrizeLineBonusLevel objective = new ObjectiveAnyPrizeLineBonusLevel("t", new PlayerResourceChangeData(PlayerResourceType.CurrencyPremium, 1), 2);
+		LootBase cat = GameHelperPC2.get_loot("arcade_cat");
+		// The cat completes line A's first level (two each), but the objective needs two levels.
+		Harness.drop("arcade_bear", 2);
+		Harness.drop("arcade_cat");
+		Assert.False(objective.is_final_loot(cat));
+		Harness.drop("arcade_cat");
+		Harness.drop("arcade_bear", 2);
+		Harness.drop("arcade_cat");
+		Assert.Equal(1, objective.CurrentAcquisition);
+		Assert.True(objective.is_final_loot(cat));
+	}
+
+	[Fact]
+	public void a_boost_limit_objective_restored_from_a_save_counts_and_stays_complete_when_the_boost_ends()
+	{
+		Harness.start();
+		new ObjectiveBoostLimit("t", new PlayerResourceChangeData(PlayerResourceType.CurrencyPremium, 1), 1).save("Objective::");
+		Harness.restart();
+		ObjectiveBoostLimit objective = new ObjectiveBoostLimit("Objective::");
+		Harness.drop("capsule_magnet");
+		Assert.Equal(1f, objective.Progress);
+		Harness.seconds(Scene.MAGNET_BOOST_SECONDS + 1f);
+		Assert.Empty(MonoBehaviourSingleton<BoostManager>.Instance.get_active_boosts());
+		Assert.Equal(1f, objective.Progress);
 	}
 
 	[Fact]

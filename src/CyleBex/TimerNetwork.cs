@@ -55,6 +55,7 @@ namespace CyleBex
 			// entries survive a clear.
 			TimeSaver.delete_data( build_save_key() + ":OriginalDuration" );
 			TimeSaver.delete_data( build_save_key() + ":TargetNetworkDate" );
+			TimeSaver.delete_data( build_save_key() + ":" + TIMER_COMPLETE_KEY );
 
 			// Unsubscribing stops a cleared timer from reacting to later network date updates.
 			NetworkTime.on_date_query_success_event -= on_network_date_update_listener;
