@@ -32,8 +32,9 @@ public static class JSONUtility {
 	private static int s_last_error_index = -1;
 	
 	/// <summary>
-	/// Null is returned for a JSON null and also when the first token starts no value.
-	/// s_last_error_index then holds -1 or the position where parsing stopped.
+	/// Null is returned for a JSON null and also for input that does not parse, such as a first
+	/// token that starts no value. s_last_error_index then holds -1 or the position where parsing
+	/// stopped.
 	/// </summary>
 	public static object decode_json(string json) {
 		JSONUtility.s_last_decode = json;
@@ -97,7 +98,7 @@ public static class JSONUtility {
 	
 	/// <summary>
 	/// Accepts any run of digits, signs, dots and exponent letters and leaves validation to
-	/// Double.Parse. For "12.5," starting at 0 it returns 3.
+	/// parse_number. For "12.5," starting at 0 it returns 3.
 	/// </summary>
 	private static int get_last_index_of_number(char[] json, int index) {
 		int lastIndex;
