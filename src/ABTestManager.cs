@@ -117,14 +117,14 @@ public class ABTestManager : Singleton<ABTestManager>
 		}
 		// The first-run version is written only once, so later updates keep reporting the version
 		// the player started on.
-		if (!PlayerPrefs.HasKey("CT.Leanplum.FirstRunVersion"))
+		if (!PlayerPrefs.HasKey(FIRST_RUN_VERSION_ATTRIBUTE_SAVE_KEY))
 		{
-			PlayerPrefs.SetFloat("CT.Leanplum.FirstRunVersion", AppInfo.Instance.Version);
+			PlayerPrefs.SetFloat(FIRST_RUN_VERSION_ATTRIBUTE_SAVE_KEY, AppInfo.Instance.Version);
 			PlayerPrefs.Save();
 		}
-		attributes["first_run_version"] = PlayerPrefs.GetFloat("CT.Leanplum.FirstRunVersion");
-		attributes["current_version"] = AppInfo.Instance.Version;
-		attributes["platform"] = get_platform_attribute();
+		attributes[FIRST_RUN_VERSION_ATTRIBUTE_KEY] = PlayerPrefs.GetFloat(FIRST_RUN_VERSION_ATTRIBUTE_SAVE_KEY);
+		attributes[CURRENT_VERSION_ATTRIBUTE_KEY] = AppInfo.Instance.Version;
+		attributes[PLATFORM_ATTRIBUTE_KEY] = get_platform_attribute();
 		return attributes;
 	}
 
@@ -161,32 +161,32 @@ public class ABTestManager : Singleton<ABTestManager>
 	public static List<string> get_all_variables_as_json(int character_limit)
 	{
 		List<ABVariableData> all_ab_variable_data = get_all_ab_variable_data();
-		List<string> list = new List<string>();
+		List<string> chunks = new List<string>();
 		StringBuilder stringBuilder = new StringBuilder();
 		foreach (ABVariableData item in all_ab_variable_data)
 		{
-			string arg = JSONUtility.encode_json(item.LeanplumName);
-			string arg2 = JSONUtility.encode_json(item.LeanplumValue);
-			string text = $"{arg}:{arg2}";
+			string name_json = JSONUtility.encode_json(item.LeanplumName);
+			string value_json = JSONUtility.encode_json(item.LeanplumValue);
+			string pair = $"{name_json}:{value_json}";
 			// The extra 3 reserves room for the separating comma and the two braces. For example,
 			// "\"a\":1" is 7 chars, so it costs 10, and a limit of 10 fits exactly one such pair.
-			int num = text.Length + 3;
+			int pair_cost = pair.Length + 3;
 			// A pair that cannot fit even in an empty chunk is dropped, not split.
-			if (num <= character_limit)
+			if (pair_cost <= character_limit)
 			{
 				// Close the current chunk before it would overflow and start a fresh one with this
 				// pair.
-				if (stringBuilder.Length + num > character_limit)
+				if (stringBuilder.Length + pair_cost > character_limit)
 				{
 					if (stringBuilder.Length > 0)
 					{
 						// Remove the trailing comma left by the last Append.
 						stringBuilder.Length--;
 					}
-					list.Add("{" + stringBuilder.ToString() + "}");
+					chunks.Add("{" + stringBuilder.ToString() + "}");
 					stringBuilder.Length = 0;
 				}
-				stringBuilder.Append(text);
+				stringBuilder.Append(pair);
 				stringBuilder.Append(",");
 			}
 		}
@@ -194,9 +194,9 @@ public class ABTestManager : Singleton<ABTestManager>
 		if (stringBuilder.Length > 0)
 		{
 			stringBuilder.Length--;
-			list.Add("{" + stringBuilder.ToString() + "}");
+			chunks.Add("{" + stringBuilder.ToString() + "}");
 		}
-		return list;
+		return chunks;
 	}
 
 	/// <summary>
@@ -205,7 +205,7 @@ public class ABTestManager : Singleton<ABTestManager>
 	/// </summary>
 	public static List<ABVariableData> get_all_ab_variable_data()
 	{
-		List<ABVariableData> list = new List<ABVariableData>();
+		List<ABVariableData> variable_data = new List<ABVariableData>();
 		try
 		{
 			FieldInfo[] fields = typeof(ABVariables).GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
@@ -217,47 +217,47 @@ public class ABTestManager : Singleton<ABTestManager>
 				{
 					continue;
 				}
-				object value = fieldInfo.GetValue(null);
+				object variable = fieldInfo.GetValue(null);
 				// Fields missing a Name or Value property, or left null, are skipped silently.
-				if (value == null || !(value.GetType().GetProperty("Name") is PropertyInfo propertyInfo) || !(value.GetType().GetProperty("Value") is PropertyInfo propertyInfo2))
+				if (variable == null || !(variable.GetType().GetProperty("Name") is PropertyInfo name_property) || !(variable.GetType().GetProperty("Value") is PropertyInfo value_property))
 				{
 					continue;
 				}
-				object obj = null;
-				MethodInfo getMethod = propertyInfo.GetGetMethod();
+				object name = null;
+				MethodInfo getMethod = name_property.GetGetMethod();
 				if (getMethod != null)
 				{
-					obj = getMethod.Invoke(value, null);
+					name = getMethod.Invoke(variable, null);
 				}
-				if (obj == null)
+				if (name == null)
 				{
 					continue;
 				}
-				getMethod = propertyInfo2.GetGetMethod();
-				object obj2 = null;
+				getMethod = value_property.GetGetMethod();
+				object local_value = null;
 				if (getMethod != null)
 				{
-					obj2 = getMethod.Invoke(value, null);
+					local_value = getMethod.Invoke(variable, null);
 				}
 				// m_internal_variable may be declared on a base class, so the search walks the
 				// hierarchy.
-				if (obj2 == null || !(get_private_field_in_hierarchy(value.GetType(), "m_internal_variable", BindingFlags.NonPublic | BindingFlags.Instance) is FieldInfo fieldInfo2) || !(fieldInfo2.FieldType.GetProperty("Value") is PropertyInfo propertyInfo3))
+				if (local_value == null || !(get_private_field_in_hierarchy(variable.GetType(), "m_internal_variable", BindingFlags.NonPublic | BindingFlags.Instance) is FieldInfo internal_field) || !(internal_field.FieldType.GetProperty("Value") is PropertyInfo internal_value_property))
 				{
 					continue;
 				}
-				object value2 = fieldInfo2.GetValue(value);
-				if (value2 != null)
+				object internal_variable = internal_field.GetValue(variable);
+				if (internal_variable != null)
 				{
-					getMethod = propertyInfo3.GetGetMethod();
-					object obj3 = null;
+					getMethod = internal_value_property.GetGetMethod();
+					object leanplum_value = null;
 					if (getMethod != null)
 					{
-						obj3 = getMethod.Invoke(value2, null);
+						leanplum_value = getMethod.Invoke(internal_variable, null);
 					}
-					if (obj3 != null)
+					if (leanplum_value != null)
 					{
-						ABVariableData item = new ABVariableData(obj.ToString(), fieldInfo.Name, obj3, obj2);
-						list.Add(item);
+						ABVariableData item = new ABVariableData(name.ToString(), fieldInfo.Name, leanplum_value, local_value);
+						variable_data.Add(item);
 					}
 				}
 			}
@@ -265,15 +265,15 @@ public class ABTestManager : Singleton<ABTestManager>
 		catch (Exception)
 		{
 		}
-		return list;
+		return variable_data;
 	}
 
 	public static void debug_log_variable_values()
 	{
 		StringBuilder stringBuilder = new StringBuilder();
-		foreach (ABVariableData all_ab_variable_datum in get_all_ab_variable_data())
+		foreach (ABVariableData variable_data in get_all_ab_variable_data())
 		{
-			stringBuilder.Append(all_ab_variable_datum.LocalName + " = " + all_ab_variable_datum.LeanplumName + ": " + Metrics.object_to_formatted_json_string(all_ab_variable_datum.LocalValue, string.Empty) + "\n");
+			stringBuilder.Append(variable_data.LocalName + " = " + variable_data.LeanplumName + ": " + Metrics.object_to_formatted_json_string(variable_data.LocalValue, string.Empty) + "\n");
 		}
 	}
 
@@ -303,10 +303,9 @@ public class ABTestManager : Singleton<ABTestManager>
 	public static bool is_assignable_to_generic_type(Type given_type, Type generic_type)
 	{
 		Type[] interfaces = given_type.GetInterfaces();
-		Type[] array = interfaces;
-		foreach (Type type in array)
+		foreach (Type interface_type in interfaces)
 		{
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == generic_type)
+			if (interface_type.IsGenericType && interface_type.GetGenericTypeDefinition() == generic_type)
 			{
 				return true;
 			}
@@ -364,8 +363,8 @@ public class ABTestManager : Singleton<ABTestManager>
 	/// </summary>
 	private void check_for_disabled_events()
 	{
-		string value = ABVariables.LEANPLUM_DISABLED_EVENTS.Value;
-		if (string.IsNullOrEmpty(value))
+		string disabled_events = ABVariables.LEANPLUM_DISABLED_EVENTS.Value;
+		if (string.IsNullOrEmpty(disabled_events))
 		{
 			return;
 		}
@@ -373,12 +372,12 @@ public class ABTestManager : Singleton<ABTestManager>
 		{
 			','
 		};
-		string[] array = value.Split(separator);
-		foreach (string text in array)
+		string[] event_names = disabled_events.Split(separator);
+		foreach (string event_name in event_names)
 		{
-			if (!string.IsNullOrEmpty(text))
+			if (!string.IsNullOrEmpty(event_name))
 			{
-				m_disabled_event_names.Add(text);
+				m_disabled_event_names.Add(event_name);
 			}
 		}
 	}

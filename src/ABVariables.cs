@@ -83,23 +83,23 @@ public class ABVariableArrayBool
 	/// </summary>
 	private bool[] parse_values()
 	{
-		string text = string.Empty;
-		bool[] array = DefaultValue;
-		if (!string.IsNullOrEmpty(text))
+		string raw_value = string.Empty;
+		bool[] values = DefaultValue;
+		if (!string.IsNullOrEmpty(raw_value))
 		{
 			char[] separator = new char[1]
 			{
 				','
 			};
-			string[] array2 = text.Split(separator);
-			array = new bool[array2.Length];
-			for (int i = 0; i < array2.Length; i++)
+			string[] entries = raw_value.Split(separator);
+			values = new bool[entries.Length];
+			for (int i = 0; i < entries.Length; i++)
 			{
 				// Entries that fail to parse are left as false rather than rejected.
-				bool.TryParse(array2[i], out array[i]);
+				bool.TryParse(entries[i], out values[i]);
 			}
 		}
-		return array;
+		return values;
 	}
 
 	private void var_value_changed_listener()
@@ -145,23 +145,23 @@ public class ABVariableArrayFloat
 
 	private float[] parse_values()
 	{
-		string text = string.Empty;
-		float[] array = DefaultValue;
-		if (!string.IsNullOrEmpty(text))
+		string raw_value = string.Empty;
+		float[] values = DefaultValue;
+		if (!string.IsNullOrEmpty(raw_value))
 		{
 			char[] separator = new char[1]
 			{
 				','
 			};
-			string[] array2 = text.Split(separator);
-			array = new float[array2.Length];
-			for (int i = 0; i < array2.Length; i++)
+			string[] entries = raw_value.Split(separator);
+			values = new float[entries.Length];
+			for (int i = 0; i < entries.Length; i++)
 			{
 				// Entries that fail to parse are left as 0.
-				float.TryParse(array2[i], out array[i]);
+				float.TryParse(entries[i], out values[i]);
 			}
 		}
-		return array;
+		return values;
 	}
 
 	private void var_value_changed_listener()
@@ -207,23 +207,23 @@ public class ABVariableArrayInt
 
 	private int[] parse_values()
 	{
-		string text = string.Empty;
-		int[] array = DefaultValue;
-		if (!string.IsNullOrEmpty(text))
+		string raw_value = string.Empty;
+		int[] values = DefaultValue;
+		if (!string.IsNullOrEmpty(raw_value))
 		{
 			char[] separator = new char[1]
 			{
 				','
 			};
-			string[] array2 = text.Split(separator);
-			array = new int[array2.Length];
-			for (int i = 0; i < array2.Length; i++)
+			string[] entries = raw_value.Split(separator);
+			values = new int[entries.Length];
+			for (int i = 0; i < entries.Length; i++)
 			{
 				// Entries that fail to parse are left as 0.
-				int.TryParse(array2[i], out array[i]);
+				int.TryParse(entries[i], out values[i]);
 			}
 		}
-		return array;
+		return values;
 	}
 
 	private void var_value_changed_listener()
@@ -269,18 +269,18 @@ public class ABVariableArrayString
 
 	private string[] parse_values()
 	{
-		string text = string.Empty;
-		string[] array = DefaultValue;
-		if (!string.IsNullOrEmpty(text))
+		string raw_value = string.Empty;
+		string[] values = DefaultValue;
+		if (!string.IsNullOrEmpty(raw_value))
 		{
 			char[] separator = new char[1]
 			{
 				','
 			};
 			// Split keeps empty entries, so "a,,b" gives three elements.
-			return text.Split(separator);
+			return raw_value.Split(separator);
 		}
-		return array;
+		return values;
 	}
 
 	private void var_value_changed_listener()

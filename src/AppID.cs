@@ -21,15 +21,15 @@ public class AppID
 	{
 		get
 		{
-			List<string> list = new List<string>();
+			List<string> ids = new List<string>();
 			if (!string.IsNullOrEmpty(m_string_id))
 			{
-				foreach (string value in m_string_id.Split(','))
+				foreach (string id in m_string_id.Split(','))
 				{
-					list.Add(value.Trim());
+					ids.Add(id.Trim());
 				}
 			}
-			return list;
+			return ids;
 		}
 	}
 }

@@ -38,7 +38,7 @@ public class CryptoUtilities
 		data = data.ToUpper();
 
 		//	Setup our setup encrypted string
-		byte[] result = new byte[ (int)(data.Length * 0.5f) ];
+		byte[] result = new byte[ (int)(data.Length * ARC4_STR_LENGTH_DECODED_DIV) ];
 
 		//	Build out the encrypted string
 		int curIndex = 0;

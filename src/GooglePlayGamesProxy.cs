@@ -344,9 +344,9 @@ public class GooglePlayGamesProxy
 			// IsPendingInitialLoad reports it.
 			IsLoadingFile                         = true;
 
-			int    loaded_level                   = MonoBehaviourSingleton<Player>.Instance.Level;
+			int    current_level                  = MonoBehaviourSingleton<Player>.Instance.Level;
 
-			float  new_data_xp_source_progress    = MonoBehaviourSingleton<Player>.Instance.get_progress_from_xp
+			float  current_xp_progress            = MonoBehaviourSingleton<Player>.Instance.get_progress_from_xp
 			(
 					MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount
 					(
@@ -372,18 +372,18 @@ public class GooglePlayGamesProxy
 			int  new_data_level  = MonoBehaviourSingleton<Player>.Instance.Level;
 
 			// Ensure the user isn't getting further behind. 
-			if (new_data_level < loaded_level)
+			if (new_data_level < current_level)
 			{
 				log_status("loaded_level " + new_data_level.ToString("N0") + 
-				           " is less than current_level " + loaded_level.ToString("N0"));
+				           " is less than current_level " + current_level.ToString("N0"));
 
 				invalid_data  = true;
 			}
 			// If the player is on the same level, check that loaded xp is not equal to or greater than the current xp.
 			// If it is, assume the data is invalid and load the local data instead.
-			else if (new_data_level == loaded_level)
+			else if (new_data_level == current_level)
 			{
-				float  loaded_xp_progress = MonoBehaviourSingleton<Player>.Instance.get_progress_from_xp
+				float  new_data_xp_progress = MonoBehaviourSingleton<Player>.Instance.get_progress_from_xp
 				(
 						MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount
 						(
@@ -393,10 +393,10 @@ public class GooglePlayGamesProxy
 
 				// Cloud data on the same level is kept only if its progress is strictly greater
 				// than local. Local 0.4 and cloud 0.4 are rejected; cloud 0.5 is accepted.
-				if (loaded_xp_progress <= new_data_xp_source_progress)
+				if (new_data_xp_progress <= current_xp_progress)
 				{
-					log_status("loaded_xp_progress " + loaded_xp_progress.ToString("0.0") + " <= " +
-					           "current_xp_progress " + new_data_xp_source_progress.ToString("0.0"));
+					log_status("loaded_xp_progress " + new_data_xp_progress.ToString("0.0") + " <= " +
+					           "current_xp_progress " + current_xp_progress.ToString("0.0"));
 					invalid_data = true;
 				}
 			}

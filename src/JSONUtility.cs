@@ -83,17 +83,17 @@ public static class JSONUtility {
 		
 		// Spans 5 characters before to 15 after the error, clamped to the input. An error at 3 in
 		// a 10-character input gives characters 0 to 9.
-		int index1 = JSONUtility.LastErrorIndex - 5;
-		int index2 = JSONUtility.LastErrorIndex + 15;
+		int startIndex = JSONUtility.LastErrorIndex - 5;
+		int endIndex = JSONUtility.LastErrorIndex + 15;
 		
-		if (index1 < 0) {
-			index1 = 0;
+		if (startIndex < 0) {
+			startIndex = 0;
 		}
-		if (index2 >= JSONUtility.s_last_decode.Length) {
-			index2 = JSONUtility.s_last_decode.Length - 1;
+		if (endIndex >= JSONUtility.s_last_decode.Length) {
+			endIndex = JSONUtility.s_last_decode.Length - 1;
 		}
 		
-		return JSONUtility.s_last_decode.Substring(index1, index2 - index1 + 1);
+		return JSONUtility.s_last_decode.Substring(startIndex, endIndex - startIndex + 1);
 	}
 	
 	/// <summary>
@@ -359,11 +359,11 @@ public static class JSONUtility {
 						break;
 					}
 					
-					char[] array = new char[4];
-					Array.Copy(json, index, array, 0, 4);
+					char[] hexDigits = new char[4];
+					Array.Copy(json, index, hexDigits, 0, 4);
 					
 					uint codePoint;
-					if (!UInt32.TryParse(new string(array), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out codePoint)) {
+					if (!UInt32.TryParse(new string(hexDigits), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out codePoint)) {
 						break;
 					}
 					parsedString += (char)codePoint;

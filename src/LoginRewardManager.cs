@@ -49,7 +49,7 @@ public class LoginRewardManager : MonoBehaviourSingleton<LoginRewardManager>
   
   public void on_setup()
   {
-    Main.on_login_event += new Action(on_login_listener);
+    Main.on_login_event += on_login_listener;
   }
   
   public void load()

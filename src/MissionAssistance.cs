@@ -33,13 +33,13 @@ public class MissionAssistance
         {
             // Candidates are prizes currently present that satisfy the objective; capsules with
             // zero Utility are left out of the next step.
-            List<LootBase> target_loot_choices = new List<LootBase>(MonoBehaviourSingleton<PrizeManager>.Instance.get_current_prizes().FindAll(x => m_loot_objective.is_target((LootBase) x)).Select(x => x as LootBase));
-            target_loot_choices.AddRange(MonoBehaviourSingleton<CapsuleManager>.Instance.get_current_capsules().FindAll(x => x.Utility != 0f && m_loot_objective.is_target((LootBase) x)).Select(x => x as LootBase));
+            List<LootBase> target_loot_choices = new List<LootBase>(MonoBehaviourSingleton<PrizeManager>.Instance.get_current_prizes().FindAll(x => m_loot_objective.is_target(x)).Select(x => x as LootBase));
+            target_loot_choices.AddRange(MonoBehaviourSingleton<CapsuleManager>.Instance.get_current_capsules().FindAll(x => x.Utility != 0f && m_loot_objective.is_target(x)).Select(x => x as LootBase));
             // With no candidates the count is kept, so every later grab tries again and logs
             // again.
             if (target_loot_choices.Count == 0)
             {
-                Debug.LogWarning((object) ("Unable to select target loot for assistance, Objective: " + StringDefinitions.build_description(m_objective_base)));
+                Debug.LogWarning("Unable to select target loot for assistance, Objective: " + StringDefinitions.build_description(m_objective_base));
             }
             else
             {
@@ -104,16 +104,16 @@ public class MissionAssistance
         {
             if (m_data.SpawnCount < m_data.SpawnMax)
             {
-                ObjectiveBase.on_objective_progress_change_event += new System.Action<ObjectiveBase>(on_objective_progress_change_listener);
-                Statistics.on_grab_attempts_changed_event += new System.Action<int>(on_grab_attempts_changed_listener);
+                ObjectiveBase.on_objective_progress_change_event += on_objective_progress_change_listener;
+                Statistics.on_grab_attempts_changed_event += on_grab_attempts_changed_listener;
             }
         }
     }
 
     public void release()
     {
-        ObjectiveBase.on_objective_progress_change_event -= new System.Action<ObjectiveBase>(on_objective_progress_change_listener);
-        Statistics.on_grab_attempts_changed_event -= new System.Action<int>(on_grab_attempts_changed_listener);
+        ObjectiveBase.on_objective_progress_change_event -= on_objective_progress_change_listener;
+        Statistics.on_grab_attempts_changed_event -= on_grab_attempts_changed_listener;
     }
 
     public void save(string save_key)

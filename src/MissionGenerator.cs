@@ -139,6 +139,6 @@ public abstract class MissionGenerator : MonoBehaviour
                 mission_source.apply_mission_source_type();
             }
         }
-        Mission.on_mission_complete_event += new System.Action<Mission, bool>(on_mission_complete_listener);
+        Mission.on_mission_complete_event += on_mission_complete_listener;
     }
 }

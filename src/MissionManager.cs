@@ -56,7 +56,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
     /// <summary>
     /// Remembers the last linear priority chosen, so later picks move only to higher priorities.
     /// </summary>
-    int PreviousPriority;
+    int m_previous_priority;
 
     private void Awake()
     {
@@ -69,7 +69,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
         {
             x.debug_reset_completion_data();
         });
-        PreviousPriority = 0;
+        m_previous_priority = 0;
     }
 
     public void debug_reset_repeatable_missions()
@@ -133,7 +133,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
         if (Main.IsFirstSession == false)
         {
             // Deferred so the generators' on_load calls below run before any slot is refilled.
-            GameHelper.wait_to_call(this, new System.Action(refresh_mission_slots), 0f, false);
+            GameHelper.wait_to_call(this, refresh_mission_slots, 0f, false);
         }
 
         LinearMissionGenerators.ForEach(delegate (LinearMissionGenerator x)
@@ -162,7 +162,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
             mission_slot.Mission = null;
             // Deferred so every other listener on the same event runs before a new mission fills
             // the slot.
-            GameHelper.wait_to_call(this, new System.Action(refresh_mission_slots), 0f, false);
+            GameHelper.wait_to_call(this, refresh_mission_slots, 0f, false);
         }
     }
 
@@ -182,9 +182,9 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
         PriorityRepeatableMissionGenerator.on_setup();
         this.RepeatableMissionGenerator = m_repeatable_mission_generator.GetComponent<RepeatableMissionGenerator>();
         this.RepeatableMissionGenerator.on_setup();
-        Mission.on_mission_rewards_consumed_event += new Action<Mission>(on_mission_rewards_consumed_listener);
-        Player.on_level_increased_event += new Action<int>(on_player_level_increased_listener);
-        LootBase.on_loot_acquired_event += new Action<LootEventData>(on_loot_acquired_listener);
+        Mission.on_mission_rewards_consumed_event += on_mission_rewards_consumed_listener;
+        Player.on_level_increased_event += on_player_level_increased_listener;
+        LootBase.on_loot_acquired_event += on_loot_acquired_listener;
     }
 
     /// <summary>
@@ -230,7 +230,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
     }
 
     /// <summary>
-    /// Picks the lowest priority above PreviousPriority among active linear generators that are not
+    /// Picks the lowest priority above m_previous_priority among active linear generators that are not
     /// already in a slot, chosen at random among ties.
     /// </summary>
     private bool start_next_linear_mission(MissionSlot slot)
@@ -243,20 +243,20 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
         int target_priority = int.MaxValue;
         foreach (LinearMissionGenerator generator in linear_mission_generators)
         {
-            // Only priorities above PreviousPriority count; the lowest of them is the target.
-            if (generator.Priority < target_priority && generator.Priority > PreviousPriority)
+            // Only priorities above m_previous_priority count; the lowest of them is the target.
+            if (generator.Priority < target_priority && generator.Priority > m_previous_priority)
             {
                 target_priority = generator.Priority;
             }
         }
-        // If every priority is at or below PreviousPriority, target_priority stays int.MaxValue
+        // If every priority is at or below m_previous_priority, target_priority stays int.MaxValue
         // and normally nothing matches.
         LinearMissionGenerator target_generator = GameHelper.get_random_entry(linear_mission_generators.FindAll(x => x.Priority == target_priority));
         if (target_generator == null)
         {
             return false;
         }
-        PreviousPriority = target_priority;
+        m_previous_priority = target_priority;
         Mission mission = target_generator.generate_mission();
         if (mission == null)
         {

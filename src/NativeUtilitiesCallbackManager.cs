@@ -128,8 +128,7 @@ public class NativeUtilitiesCallbackManager : MonoBehaviour
         {
             // A JSON parse failure is reported through the failure event instead of the
             // new-version event.
-            string error = "Failed to parse JSON for version details!";
-            versionCheckFailed(error);
+            versionCheckFailed("Failed to parse JSON for version details!");
         }
     }
     

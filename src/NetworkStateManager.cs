@@ -237,9 +237,9 @@ public class NetworkStateManager : MonoBehaviour
         }
     }
     
-    private static void on_timeout(object obj)
+    private static void on_timeout(object state)
     {
-        NetworkObject network_object = obj as NetworkObject;
+        NetworkObject network_object = state as NetworkObject;
         if (Interlocked.CompareExchange(ref network_object.Flag, FLAG_TIMEOUT, FLAG_NOT_RECEIVED) == FLAG_NOT_RECEIVED)
         {
             if (s_timer != null)
@@ -255,18 +255,18 @@ public class NetworkStateManager : MonoBehaviour
     
     private static void parse_ntp_data()
     {
-        bool success = true;
+        bool is_empty = true;
         // A packet of all zero bytes is treated as no answer and no date is set.
         for(var i = 0; i < NTP_MESSAGE_SIZE; ++i)
         {
             if(s_ntp_data[i] != 0)
             {
-                success = false;
+                is_empty = false;
                 break;
             }
         }
 
-        if (success)
+        if (is_empty)
         {
             UnityEngine.Debug.Log("NetworkStateManager.s_ntp_data is empty!");
         }
@@ -329,7 +329,7 @@ public class NetworkStateManager : MonoBehaviour
             s_ntp_data = null;
             // Starts from the last server that answered, if any, otherwise stays on the current
             // index.
-            s_current_index = s_sucessful_index != -1 ? s_sucessful_index : s_current_index;
+            s_current_index = s_successful_index != -1 ? s_successful_index : s_current_index;
             s_failures = 0;
             s_in_progress = true;
             connect_async();
@@ -430,6 +430,6 @@ public class NetworkStateManager : MonoBehaviour
     private static DateTime s_network_date = default(DateTime);
     private static byte[] s_ntp_data = null;
     private static bool s_previously_connected = false;
-    private static int s_sucessful_index = -1;
+    private static int s_successful_index = -1;
     private static Timer s_timer = null;
 }

@@ -61,17 +61,17 @@ public class NetworkTime : MonoBehaviour
             NetworkStateManager.on_date_set_event += on_date_set_listener;
             UnityEventManager.Instance.on_unity_update_event += on_unity_update_listener;
 
-            long temp;
+            long stored_date_binary;
             // A missing key falls back to the default DateTime, so LastConfirmedDate starts at the
             // minimum date.
             string stored_last_confirmed_date = PlayerPrefs.GetString(LAST_NETWORK_CONNECT_DATE_KEY, new DateTime().ToBinary().ToString());
             DateTime new_last_confirmed_date = new DateTime();
             // An unparsable or invalid stored value is ignored and leaves the default date.
-            if (long.TryParse(stored_last_confirmed_date, out temp))
+            if (long.TryParse(stored_last_confirmed_date, out stored_date_binary))
             {
                 try
                 {
-                    new_last_confirmed_date = DateTime.FromBinary(temp);
+                    new_last_confirmed_date = DateTime.FromBinary(stored_date_binary);
                 }
                 catch (Exception)
                 {

@@ -91,8 +91,7 @@ public static class SaveSystem
 
 	public static string get_string(string key, string default_value = "")
 	{
-		string value = get_raw(key);
-		return value ?? default_value;
+		return get_raw(key) ?? default_value;
 	}
 
 	public static void set_string(string key, string value)

@@ -32,24 +32,24 @@ public class UnityEventManager : MonoBehaviour
             {
                 // Reuses an object already in the scene with this name before creating one, so
                 // only one manager object exists.
-                GameObject H_EventManager = GameObject.Find(EVENT_OBJECT_NAME);
+                GameObject event_object = GameObject.Find(EVENT_OBJECT_NAME);
 
                 //  object not created ever created, so create it.
-                if (H_EventManager == null)
+                if (event_object == null)
                 {
-                    H_EventManager = new GameObject(EVENT_OBJECT_NAME);
+                    event_object = new GameObject(EVENT_OBJECT_NAME);
                 }
 
                 // assign object to instance pointer.
 
-                s_instance = H_EventManager.GetComponent<UnityEventManager>();
+                s_instance = event_object.GetComponent<UnityEventManager>();
                 if (s_instance == null)
                 {
-                    s_instance = H_EventManager.AddComponent<UnityEventManager>();
+                    s_instance = event_object.AddComponent<UnityEventManager>();
                 }
                 
                 // don't kill the UnityEventManager on level reload!
-                DontDestroyOnLoad(H_EventManager);
+                DontDestroyOnLoad(event_object);
             }
 
             return s_instance;

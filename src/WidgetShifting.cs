@@ -29,7 +29,7 @@ public class WidgetShifting : MonoBehaviour
 						get{return m_index;}
 						// Setting Index snaps the row straight to its slot with no tween; for
 						// example Index 2 with cellHeight 40 puts it at y = -80.
-						set{m_index = value; m_transform.localPosition = new Vector3(m_transform.localPosition.x, (float)m_grid.cellHeight * m_index * -1f);}
+						set{m_index = value; m_transform.localPosition = new Vector3(m_transform.localPosition.x, m_grid.cellHeight * m_index * -1f);}
 					}
 
 				public bool IsShifting
@@ -109,7 +109,7 @@ public class WidgetShifting : MonoBehaviour
 		if(m_tween_vertical_up != null)
 		{
 			assign_available_index();
-			y = (float)Index * (float)m_grid.cellHeight * -1f;
+			y = (float)Index * m_grid.cellHeight * -1f;
 		}
 		
 		TweenPosition tween = null;
@@ -131,8 +131,8 @@ public class WidgetShifting : MonoBehaviour
 			return 0f;
 
 		tween.delay = delay;
-		tween.from = new Vector3((float)m_grid.cellWidth * (int)start, y);
-		tween.to = new Vector3((float)m_grid.cellWidth * (int)end, y);
+		tween.from = new Vector3(m_grid.cellWidth * (int)start, y);
+		tween.to = new Vector3(m_grid.cellWidth * (int)end, y);
 		tween.ResetToBeginning();
 		tween.PlayForward();
 		
@@ -158,7 +158,7 @@ public class WidgetShifting : MonoBehaviour
 		TweenPosition tween = up ? m_tween_vertical_up : m_tween_vertical_down;		
 		
 		tween.from = new Vector3(m_transform.localPosition.x, m_transform.localPosition.y);		
-		tween.to = new Vector3(m_transform.localPosition.x, (float)m_index * (float)m_grid.cellHeight * -1f);
+		tween.to = new Vector3(m_transform.localPosition.x, (float)m_index * m_grid.cellHeight * -1f);
 		tween.ResetToBeginning();
 		tween.PlayForward();
 	}

@@ -69,12 +69,12 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
 			return null;
 		}
 		Vector3 position = m_logic != null && m_logic.SpawnArea != null ? m_logic.SpawnArea.get_random_position() : transform.position;
-		GameObject obj = Instantiate(prefab, position, Quaternion.identity) as GameObject;
+		GameObject game_object = Instantiate(prefab, position, Quaternion.identity);
 		if (m_logic != null)
 		{
-			obj.transform.parent = m_logic.transform;
+			game_object.transform.parent = m_logic.transform;
 		}
-		WorldObject world_object = obj.GetComponent<WorldObject>();
+		WorldObject world_object = game_object.GetComponent<WorldObject>();
 		world_object.LootReference = loot;
 		world_object.SpawnSource = spawn_source;
 		m_objects.Add(world_object);

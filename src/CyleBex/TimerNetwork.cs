@@ -53,8 +53,8 @@ namespace CyleBex
 		{
 			// These key suffixes must match the ones used in save_data and load_timer, or stale
 			// entries survive a clear.
-			TimeSaver.delete_data( build_save_key() + ":OriginalDuration" );
-			TimeSaver.delete_data( build_save_key() + ":TargetNetworkDate" );
+			TimeSaver.delete_data( build_save_key() + ":" + TIMER_ORIGINAL_DURATION_KEY );
+			TimeSaver.delete_data( build_save_key() + ":" + TIMER_TARGET_NETWORK_DATE_KEY );
 			TimeSaver.delete_data( build_save_key() + ":" + TIMER_COMPLETE_KEY );
 
 			// Unsubscribing stops a cleared timer from reacting to later network date updates.
@@ -102,8 +102,8 @@ namespace CyleBex
 
 		private bool load_timer()
 		{
-			m_original_duration = TimeSaver.load_time_span( build_save_key() + ":OriginalDuration", TimeSpan.Zero );
-			m_target_date = TimeSaver.load_date( build_save_key() + ":TargetNetworkDate", default( DateTime ) );
+			m_original_duration = TimeSaver.load_time_span( build_save_key() + ":" + TIMER_ORIGINAL_DURATION_KEY, TimeSpan.Zero );
+			m_target_date = TimeSaver.load_date( build_save_key() + ":" + TIMER_TARGET_NETWORK_DATE_KEY, default( DateTime ) );
 			m_timer_finished = PlayerPrefs.GetInt( build_save_key() + ":" + TIMER_COMPLETE_KEY ) == 1;
 			TimerType = TimerType.Network;
 
@@ -198,8 +198,8 @@ namespace CyleBex
 
 		private void save_data()
 		{
-			TimeSaver.save_time_span( build_save_key() + ":OriginalDuration", m_original_duration );
-			TimeSaver.save_date( build_save_key() + ":TargetNetworkDate", m_target_date );
+			TimeSaver.save_time_span( build_save_key() + ":" + TIMER_ORIGINAL_DURATION_KEY, m_original_duration );
+			TimeSaver.save_date( build_save_key() + ":" + TIMER_TARGET_NETWORK_DATE_KEY, m_target_date );
 			PlayerPrefs.SetInt( build_save_key() + ":" + TIMER_COMPLETE_KEY, m_timer_finished == true ? 1 : 0 );
 		}
 

@@ -7,9 +7,3 @@ public interface IInputLayer
 {
     bool should_continue_processing(System.Collections.Generic.List<TouchResult> touches);
 }
-
-public interface ILootObjective
-{
-    bool is_final_loot(LootBase loot_base);
-    bool is_target(LootBase loot_base);
-}

@@ -16,8 +16,8 @@ namespace CyleBex
 
 		public static DateTime load_date( string key, DateTime default_value )
 		{
-			long value;
-			return long.TryParse( PlayerPrefs.GetString( key, string.Empty ), NumberStyles.Integer, CultureInfo.InvariantCulture, out value ) ? DateTime.FromBinary( value ) : default_value;
+			long binary;
+			return long.TryParse( PlayerPrefs.GetString( key, string.Empty ), NumberStyles.Integer, CultureInfo.InvariantCulture, out binary ) ? DateTime.FromBinary( binary ) : default_value;
 		}
 
 		public static void save_time_span( string key, TimeSpan time_span )
@@ -27,8 +27,8 @@ namespace CyleBex
 
 		public static TimeSpan load_time_span( string key, TimeSpan default_value )
 		{
-			long value;
-			return long.TryParse( PlayerPrefs.GetString( key, string.Empty ), NumberStyles.Integer, CultureInfo.InvariantCulture, out value ) ? new TimeSpan( value ) : default_value;
+			long ticks;
+			return long.TryParse( PlayerPrefs.GetString( key, string.Empty ), NumberStyles.Integer, CultureInfo.InvariantCulture, out ticks ) ? new TimeSpan( ticks ) : default_value;
 		}
 
 		public static void delete_data( string key )
