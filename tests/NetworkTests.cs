@@ -159,19 +159,19 @@ public class NetworkTests
 		start_online();
 		List<string> finished = new List<string>();
 		TimerNetwork.on_timer_finished_event += finished.Add;
-		TimerNetwork timer = new TimerNetwork("net", TimeSpan.FromSeconds(2.5));
-		DateTime target = NetworkTime.LastConfirmedDate.AddSeconds(2.5);
+		TimerNetwork timer = new TimerNetwork("net", TimeSpan.FromSeconds(5));
+		DateTime target = NetworkTime.LastConfirmedDate.AddSeconds(5);
 		Assert.Equal(target, timer.TargetDate);
 
 		// Once its time has run, it asks the network again; that date is past the target.
-		Assert.True(Harness.run_until(() => finished.Count > 0));
+		Assert.True(Harness.run_until(() => finished.Count > 0, 7));
 		Assert.Equal(new[] { "net" }, finished);
 		timer.save();
 
 		Harness.restart();
 		TimerNetwork loaded = TimerNetwork.load("net");
 		Assert.Equal(target, loaded.TargetDate);
-		Assert.Equal(TimeSpan.FromSeconds(2.5), loaded.OriginalDuration);
+		Assert.Equal(TimeSpan.FromSeconds(5), loaded.OriginalDuration);
 		loaded.clear();
 		Assert.Null(TimerNetwork.load("net"));
 	}

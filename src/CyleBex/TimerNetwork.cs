@@ -148,16 +148,13 @@ namespace CyleBex
 					// This accumulates frame time until it reaches the remaining time, then asks
 					// the network for a fresh date. Completion is thus confirmed by server time
 					// rather than local frames.
-					if( m_internal_update_timer < TimeRemaining.TotalSeconds )
-					{
-						m_internal_update_timer += delta_time;
+					m_internal_update_timer += delta_time;
 
-						// We are at the point where we need to confirm with the network so we do not overshoot.
-						if( m_internal_update_timer >= TimeRemaining.TotalSeconds )
-						{
-							m_internal_update_timer = 0;
-							NetworkTime.update_network_date();
-						}
+					// We are at the point where we need to confirm with the network so we do not overshoot.
+					if( m_internal_update_timer >= TimeRemaining.TotalSeconds )
+					{
+						m_internal_update_timer = 0;
+						NetworkTime.update_network_date();
 					}
 				}
 			}
